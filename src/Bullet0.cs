@@ -10,15 +10,10 @@ public class Bullet0 : BulletStatus
 
     public GameObject AttackEffect;
 
-    private void Start()
-    {
-        // Start runs once per object, so the effect keeps the Damage value from the first
-        // activation.
-        AttackEffect.GetComponent<Bullet0Effect>().Damage = Damage;
-    }
-
     private void OnEnable()
     {
+        // The shooter sets Damage before activating the pooled bullet, so the effect takes it here.
+        AttackEffect.GetComponent<Bullet0Effect>().Damage = Damage;
         GameManager.instance.BulletList.Add(gameObject);
         StartCoroutine(BulletDeactive());
     }

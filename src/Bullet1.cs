@@ -16,11 +16,11 @@ public class Bullet1 : BulletStatus
     {
         // Player is cached once, in the first Start.
         Player = GameManager.instance.Player;
-        AttackEffect.GetComponent<Bullet0Effect>().Damage = Damage;
     }
 
     private void OnEnable()
     {
+        AttackEffect.GetComponent<Bullet0Effect>().Damage = Damage;
         GameManager.instance.BulletList.Add(gameObject);
         StartCoroutine(BulletDeactive());
     }

@@ -1396,9 +1396,9 @@ public class GameManager : MonoBehaviour
             // table value of 3 at StageIndex 10 gives 2.5.
             tempGo.GetComponent<AI>().AttackCoolTime = Mathf.Clamp(float.Parse(DataManager.instance.MonsterCSV[tempInt]["AttackCoolTime"].ToString()) - 0.05f * DataManager.instance.StageIndex, 1f, 5f);
             tempGo.GetComponent<AI>().Damage = float.Parse(DataManager.instance.MonsterCSV[tempInt]["Damage"].ToString()) * (DataManager.instance.StageIndex + 1);
-            // This multiplies the value already on the prefab. StageIndex 0 with AttackLevel 1
-            // gives 500 times that value. AttackLevel must not be zero here.
-            tempGo.GetComponent<AI>().Indurance = 100f * (DataManager.instance.StageIndex + 5) / DataManager.instance.AttackLevel  * tempGo.GetComponent<AI>().Indurance;
+            // This multiplies the value already on the prefab. StageIndex 0 with AttackLevel 0
+            // (shown as level 1) gives 500 times that value.
+            tempGo.GetComponent<AI>().Indurance = 100f * (DataManager.instance.StageIndex + 5) / (DataManager.instance.AttackLevel + 1) * tempGo.GetComponent<AI>().Indurance;
             // The speed factor starts at 0.5 at StageIndex 0, reaches 1.0 at StageIndex 8, and
             // tends toward 1.5.
             tempGo.GetComponent<AI>().MaxSpeed *= 0.5f+ (float)DataManager.instance.StageIndex / (float)(DataManager.instance.StageIndex+8);

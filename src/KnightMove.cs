@@ -42,7 +42,6 @@ public class KnightMove : AI
                     for (int i = 0; i < AttackPrefabs.Length; ++i)
                     {
                         AttackPrefabOri_pos[i] = AttackPrefabs[i].transform.localPosition;
-                        AttackPrefabs[i].GetComponent<StraightAttack>().Damage = Damage;
                     }
                 }
                 break;
@@ -56,7 +55,6 @@ public class KnightMove : AI
                     for (int i = 0; i < AttackPrefabs.Length; ++i)
                     {
                         AttackPrefabOri_pos[i] = AttackPrefabs[i].transform.localPosition;
-                        AttackPrefabs[i].GetComponent<StraightAttack>().Damage = Damage;
                     }
                 }
                 break;
@@ -249,6 +247,7 @@ public class KnightMove : AI
             AttackPrefabs[i].SetActive(false);
             AttackPrefabs[i].transform.SetParent(AttackPrefabsParent[0].transform);
             AttackPrefabs[i].transform.localPosition = AttackPrefabOri_pos[i];
+            AttackPrefabs[i].GetComponent<StraightAttack>().Damage = Damage;
         }
         AttackEffect.SetActive(false);
         AttackEffect.transform.SetParent(transform);
@@ -272,6 +271,7 @@ public class KnightMove : AI
         for (int i = 0; i < AttackPrefabs.Length; ++i)//for초기화
         {
             AttackPrefabs[i].SetActive(false);
+            AttackPrefabs[i].GetComponent<StraightAttack>().Damage = Damage;
         }
         for (int i = 0; i < 3; ++i)//for준비
         {

@@ -1,0 +1,55 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Persistent background music: Play(0) lobby, Play(1) game, Play(2) boss; fades run in real time
+/// so a paused game (timeScale 0) or DOTween.Clear between scenes does not stop them.
+/// </summary>
+public class BgmManager : MonoBehaviour
+{
+    public static BgmManager instance;
+    public AudioClip[] clips = new AudioClip[0];
+    const float FadeTime = 1f;
+    AudioSource _audio;
+
+    void Awake()
+    {
+        // A second copy (e.g. the managers root built again) removes itself.
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
+        DontDestroyOnLoad(transform.root.gameObject);
+        _audio = gameObject.AddComponent<AudioSource>();
+    }
+
+    public void Play(int index)
+    {
+        _audio.clip = index < clips.Length ? clips[index] : null;
+        _audio.Play();
+    }
+
+    public void FadeInMusic()
+    {
+        StopAllCoroutines();
+        StartCoroutine(FadeCor(0f, 1f));
+    }
+
+    public void FadeOutMusic()
+    {
+        StopAllCoroutines();
+        StartCoroutine(FadeCor(_audio.volume, 0f));
+    }
+
+    IEnumerator FadeCor(float from, float to)
+    {
+        for (float t = 0f; t < FadeTime; t += Time.unscaledDeltaTime)
+        {
+            _audio.volume = from + (to - from) * t / FadeTime;
+            yield return null;
+        }
+        _audio.volume = to;
+    }
+}

@@ -1,0 +1,12 @@
+// Stands in for the Nice Vibrations plug-in (MoreMountains.NiceVibrations): haptics are logged instead of felt.
+using UnityEngine;
+
+namespace MoreMountains.NiceVibrations
+{
+    public enum HapticTypes { Selection, Success, Warning, Failure, LightImpact, MediumImpact, HeavyImpact, None }
+
+    public static class MMVibrationManager
+    {
+        public static void Haptic(HapticTypes type, bool defaultToRegularVibrate = false) => Debug.Log("Haptic: " + type);
+    }
+}

@@ -1,0 +1,218 @@
+// Stand-in for the Unity engine (UnityEngine): nothing is drawn; Camera, Light, renderers, Material, Sprite,
+// ParticleSystem and RenderSettings hold their values. Animator keeps its parameters and, as a stand-in extra,
+// calls the registered animation events (AddEvent).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public float fieldOfView { get; set; } = 60f;
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public Color backgroundColor { get; set; } = Color.black;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (var c in World.cameras)
+                    if (!c.destroyed && c.enabledFlag && c.go.CompareTag("MainCamera") && c.go.InScene && c.go.activeInHierarchy) return c;
+                return null;
+            }
+        }
+
+        // Pixels per world unit at distance 1 (perspective) or per unit (orthographic), vertical fov.
+        float Scale => orthographic ? Screen.height * 0.5f / orthographicSize
+            : Screen.height * 0.5f / (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float k = orthographic ? Scale : Scale / (Math.Abs(p.z) < 1e-6f ? 1e-6f : p.z);
+            return new Vector3(Screen.width * 0.5f + p.x * k, Screen.height * 0.5f + p.y * k, p.z);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float k = orthographic ? Scale : Scale / (Math.Abs(position.z) < 1e-6f ? 1e-6f : position.z);
+            var p = new Vector3((position.x - Screen.width * 0.5f) / k, (position.y - Screen.height * 0.5f) / k, position.z);
+            return transform.position + transform.rotation * p;
+        }
+    }
+
+    public enum LightShadows { None, Hard, Soft }
+    public class Light : Behaviour
+    {
+        public float intensity { get; set; } = 1f;
+        public Color color { get; set; } = Color.white;
+        public LightShadows shadows { get; set; }
+    }
+
+    public static class RenderSettings
+    {
+        public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
+    }
+
+    public class Texture : Object { }
+    public class Texture2D : Texture { }
+    public class Sprite : Object { }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        public Material() { name = "Material"; colors["_Color"] = Color.white; }
+        public Material(Material source)
+        {
+            name = source.name;
+            colors = new Dictionary<string, Color>(source.colors);
+            floats = new Dictionary<string, float>(source.floats);
+            mainTexture = source.mainTexture;
+        }
+        public Texture mainTexture { get; set; }
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : default;
+        public void SetColor(string name, Color value) => colors[name] = value;
+        public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0f;
+        public void SetFloat(string name, float value) => floats[name] = value;
+        public int GetInt(string name) => (int)GetFloat(name);
+        public void SetInt(string name, int value) => floats[name] = value;
+        public bool HasProperty(string name) => colors.ContainsKey(name) || floats.ContainsKey(name);
+        internal override Object CloneAsset() => new Material(this);
+    }
+
+    public class Renderer : Component
+    {
+        Material[] mats = new Material[1];
+        bool owned; // the material getter made this renderer's own copy
+        public bool enabled { get; set; } = true;
+        public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { Ensure(); mats[0] = value; owned = false; } }
+        public Material material
+        {
+            get
+            {
+                Ensure();
+                if (!owned) { mats[0] = mats[0] == null ? new Material() : new Material(mats[0]); owned = true; }
+                return mats[0];
+            }
+            set { Ensure(); mats[0] = value; owned = true; }
+        }
+        public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
+        public Material[] materials
+        {
+            get { for (int i = 0; i < mats.Length; i++) mats[i] = mats[i] == null ? new Material() : new Material(mats[i]); owned = true; return (Material[])mats.Clone(); }
+            set { mats = (Material[])value.Clone(); owned = true; }
+        }
+        void Ensure() { if (mats.Length == 0) mats = new Material[1]; }
+        internal override void OnCloned(Component source) { mats = (Material[])mats.Clone(); owned = false; }
+    }
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        bool playing = true, paused;
+        public float time { get; set; }
+        public bool isPlaying => playing && !paused;
+        public bool isPaused => paused;
+        public bool isStopped => !playing;
+        public MainModule main => new MainModule(this);
+
+        public void Play(bool withChildren = true) => Each(withChildren, p => { if (!p.playing) p.time = 0; p.playing = true; p.paused = false; });
+        public void Stop(bool withChildren = true) => Each(withChildren, p => { p.playing = false; p.paused = false; });
+        public void Pause(bool withChildren = true) => Each(withChildren, p => p.paused = true);
+        public void Clear(bool withChildren = true) { }
+        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true) =>
+            Each(withChildren, p => { p.time = restart ? t : p.time + t; p.playing = true; p.paused = true; });
+        void Each(bool withChildren, Action<ParticleSystem> a)
+        {
+            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) a(p);
+            else a(this);
+        }
+
+        internal float duration = 5f, simulationSpeed = 1f;
+        internal bool loop = true;
+        public struct MainModule
+        {
+            readonly ParticleSystem ps;
+            internal MainModule(ParticleSystem ps) { this.ps = ps; }
+            public float duration { get => ps.duration; set => ps.duration = value; }
+            public bool loop { get => ps.loop; set => ps.loop = value; }
+            public float simulationSpeed { get => ps.simulationSpeed; set => ps.simulationSpeed = value; }
+        }
+    }
+
+    public class Animator : Behaviour
+    {
+        Dictionary<string, int> ints = new Dictionary<string, int>();
+        Dictionary<string, float> floats = new Dictionary<string, float>();
+        Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        List<AnimEvent> events = new List<AnimEvent>();
+        List<Timer> timers = new List<Timer>();
+        public float speed { get; set; } = 1f;
+
+        sealed class AnimEvent { public string parameter, method; public int value; public float delay, repeat; }
+        sealed class Timer { public AnimEvent ev; public float elapsed, next; }
+
+        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
+        public void SetInteger(string name, int value)
+        {
+            int old = GetInteger(name);
+            ints[name] = value;
+            if (old == value) return;
+            timers.RemoveAll(t => t.ev.parameter == name);
+            foreach (var e in events)
+                if (e.parameter == name && e.value == value) timers.Add(new Timer { ev = e, next = e.delay });
+        }
+        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
+        public void SetFloat(string name, float value) => floats[name] = value;
+        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
+        public void SetBool(string name, bool value) => bools[name] = value;
+        public void SetTrigger(string name) => bools[name] = true;
+        public void ResetTrigger(string name) => bools[name] = false;
+
+        /// <summary>Stand-in extra: when the int parameter changes to value, method is called on this object
+        /// (every script having it) after delay seconds of scaled time, then every repeat seconds (0 = once).</summary>
+        public void AddEvent(string parameter, int value, string method, float delay = 0f, float repeat = 0f) =>
+            events.Add(new AnimEvent { parameter = parameter, value = value, method = method, delay = delay, repeat = repeat });
+
+        internal static void TickEvents()
+        {
+            foreach (var a in World.animators.ToArray())
+            {
+                if (a.timers.Count == 0 || a.destroyed || !a.enabledFlag || !a.go.InScene || !a.go.activeInHierarchy) continue;
+                foreach (var t in a.timers.ToArray())
+                {
+                    if (!a.timers.Contains(t)) continue;
+                    t.elapsed += Time.deltaTime * a.speed;
+                    if (t.elapsed < t.next - 1e-6f) continue;
+                    if (t.ev.repeat > 0f) t.next += t.ev.repeat;
+                    else a.timers.Remove(t);
+                    if (Messages.SendToAll(a.go, t.ev.method) == 0)
+                        Debug.LogWarning("AnimationEvent '" + t.ev.method + "' has no receiver on " + a.go.name);
+                    if (a.destroyed || !a.go.activeInHierarchy) break;
+                }
+            }
+        }
+
+        internal override void OnCloned(Component source)
+        {
+            var a = (Animator)source;
+            ints = new Dictionary<string, int>(a.ints);
+            floats = new Dictionary<string, float>(a.floats);
+            bools = new Dictionary<string, bool>(a.bools);
+            events = new List<AnimEvent>(a.events);
+        }
+    }
+}

@@ -1,0 +1,99 @@
+// Stand-in for the Unity engine's UI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems): graphics hold
+// their values; Button keeps its onClick listeners; EventSystem keeps the current selection.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public abstract class UnityEventBase
+    {
+        internal abstract UnityEventBase CloneEvent();
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        List<UnityAction> calls = new List<UnityAction>();
+        public void AddListener(UnityAction call) => calls.Add(call);
+        public void RemoveListener(UnityAction call) => calls.Remove(call);
+        public void RemoveAllListeners() => calls.Clear();
+        public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+        internal override UnityEventBase CloneEvent()
+        {
+            var e = (UnityEvent)MemberwiseClone();
+            e.calls = new List<UnityAction>(calls);
+            return e;
+        }
+    }
+
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) => calls.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
+        public void RemoveAllListeners() => calls.Clear();
+        public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
+        internal override UnityEventBase CloneEvent()
+        {
+            var e = (UnityEvent<T0>)MemberwiseClone();
+            e.calls = new List<UnityAction<T0>>(calls);
+            return e;
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour { }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+        void OnEnable() { if (current == null) current = this; }
+        void OnDisable() { if (current == this) current = null; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+    using UnityEngine.EventSystems;
+
+    public class Graphic : UIBehaviour
+    {
+        public virtual Color color { get; set; } = Color.white;
+        public bool raycastTarget { get; set; } = true;
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+
+    public class Image : Graphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        float fill = 1f;
+        public Sprite sprite { get; set; }
+        public Type type { get; set; }
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
+    }
+
+    public class Text : Graphic
+    {
+        public string text { get; set; } = "";
+        public int fontSize { get; set; } = 14;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable { get; set; } = true;
+        public Graphic targetGraphic { get; set; }
+        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
+}
