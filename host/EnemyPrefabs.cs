@@ -40,7 +40,7 @@ public static class EnemyPrefabs
     {
         var g = B.Prefab(name);
         g.tag = "AI";
-        B.Body(g, false);
+        Mover(g);
         B.Sphere(g, 1f, false);
         var model = B.Obj("Model", g);
         model.transform.localScale = Vector3.one * scale;

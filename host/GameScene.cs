@@ -27,8 +27,7 @@ public static class GameScene
         cam.AddComponent<AmplifyOcclusionEffect>();
         var move = cam.AddComponent<CameraMove>();
         move.Outline = cam.AddComponent<EPOOutline.Outliner>();
-        Set(move, "Player", player);
-        Set(move, "cameraRotObj", rig);
+        Wire(move);
         O("MainLight").AddComponent<Light>();
         O("MapManager").AddComponent<MapManager>().MapObjs = new[] { Map(0), Map(1) };
         foreach (var n in new[] { "BulletParent", "EnemyParent", "obstaclesParent" }) O(n);
@@ -52,6 +51,7 @@ public static class GameScene
         Set(gm, "buffSprite", Sprites("Sword", "Shield", "Damage", "MaxHP", "Heal", "Dragon", "Electric", "SwordSize"));
         Set(gm, "boxOpenSprite", Sprites("BoxOpen")[0]);
         Set(gm, "boxNormalSprite", Sprites("BoxNormal")[0]);
+        named = null;
     }
 
     // ---- scene objects -------------------------------------------------------------------------------------
@@ -60,7 +60,7 @@ public static class GameScene
     {
         var p = O("Player", null, Vector3.up);
         p.tag = "Player";
-        B.Body(p, false);
+        Mover(p);
         B.Sphere(p, 1f, false);
         var model = B.Obj("Model", p);
         model.AddComponent<Animator>();
@@ -78,7 +78,6 @@ public static class GameScene
     static void Ui()
     {
         var c = B.Canvas("Canvas");
-        named[c.name] = c;
         c.AddComponent<InGameScaler>();
         O("EnemyHPParent", c).AddComponent<RectTransform>();
         var my = O("HPMyBar", c);
@@ -96,10 +95,8 @@ public static class GameScene
         I("comboImage", c);
         T("ComboText", c);
         Fx("ComboEffect", c, 0.5f);
-        var ui = c.AddComponent<UIManager>();
-        var back = I("JoystickBack", c, false).gameObject;
-        ui.JoystickBack = back;
-        ui.Joystick = I("Joystick", back).gameObject;
+        I("Joystick", I("JoystickBack", c, false).gameObject);
+        Wire(c.AddComponent<UIManager>());
         I("FocusLine", c).color = Color.clear;
         I("ReadyFightBack", c, false);
         I("ReadyTxt0", c, false);
@@ -231,7 +228,6 @@ public static class GameScene
     static GameObject Map(int k)
     {
         var m = B.Prefab("Map" + k);
-        B.Obj("Floor", m, new Vector3(0f, -0.5f, 0f));
         for (int i = 0; i < 4; i++)
         {
             bool x = i < 2;
@@ -290,7 +286,7 @@ public static class GameScene
     {
         var g = B.Prefab("Saw");
         B.Sphere(g, 1.5f, false);
-        B.Body(g, false);
+        Mover(g);
         g.AddComponent<Saw>().hitEffect = Fx("hitEffect", g, 0.5f);
         return g;
     }
@@ -334,9 +330,17 @@ public static class GameScene
     internal static GameObject Fx(string n, GameObject p, float timer)
     {
         var g = B.Obj(n, p, false);
-        if (p == null || p.IsPrefab == false) Reg(g);
+        Reg(g);
         Set(g.AddComponent<DeactiveSoon>(), "Timer", timer);
         return g;
+    }
+
+    // A dynamic body sliding on the ground: no gravity, height and rotation kept (pushes stay horizontal).
+    internal static Rigidbody Mover(GameObject g)
+    {
+        var rb = B.Body(g, false);
+        rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
+        return rb;
     }
 
     internal static T[] Many<T>(int n, Func<int, T> make)

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The hero. Moves with the UIManager joystick, swings the sword every AttackTime seconds, takes
+/// The hero. Moves with the UIManager joystick, swings the sword every AttackTime / 10 s, takes
 /// damage (shields first), and runs the revive / death flow with GameManager.
 /// Animator "animation": 0 idle, 1 run, 2 swing, 3 dead, 4 portal, 5 victory.
 /// </summary>
@@ -29,8 +29,9 @@ public class PlayerMove : ObjectStatus
     [HideInInspector] public float Damage;
     [HideInInspector] public float ElectricPower;
     [HideInInspector] public int SwordPower;
-    // Seconds between two swings ("stamina time" of the lobby's SP upgrade).
+    // "Stamina time" of the lobby's SP upgrade: the time of ten sword swings (3 s at level 0).
     [HideInInspector] public float AttackTime;
+    const int SwingsPerStamina = 10;
     [HideInInspector] public bool isDead;
     // Set while a boss push wave carries the hero.
     [HideInInspector] public bool IsCatch;
@@ -41,6 +42,7 @@ public class PlayerMove : ObjectStatus
     float attackTimer;
     float swingTimer;
     float cannotMoveTimer;
+    bool isRevived;
 
     void Awake()
     {
@@ -82,14 +84,15 @@ public class PlayerMove : ObjectStatus
             Speed *= 1f - Friction;
         }
 
-        // The sword swings on its own every AttackTime; re-enabling SwordEffect opens its hit
-        // window (3 frames) and clears its list of enemies already hit.
+        // The sword swings on its own; re-enabling SwordEffect opens its hit window (3 frames)
+        // and clears its list of enemies already hit.
+        float swingTime = AttackTime / SwingsPerStamina;
         attackTimer += Time.deltaTime;
         swingTimer -= Time.deltaTime;
-        if (attackTimer >= AttackTime)
+        if (attackTimer >= swingTime)
         {
             attackTimer = 0f;
-            swingTimer = 0.3f;
+            swingTimer = swingTime * 0.5f;
             Sword.SetActive(false);
             Sword.SetActive(true);
         }
@@ -142,7 +145,12 @@ public class PlayerMove : ObjectStatus
         back.y = 0f;
         Speed = back.normalized * MaxSpeed;
         cannotMoveTimer = CannotMoveTimer;
-        if (CurHP <= 0f)
+        if (CurHP <= 0f && isRevived)
+        {
+            // One revive per run: the revive panel's buttons stay locked after it was used.
+            PlayerDead();
+        }
+        else if (CurHP <= 0f)
         {
             // The game pauses behind the revive panel; ReviveGetReward or ReviveNoBtnClick resume.
             isDead = true;
@@ -171,6 +179,7 @@ public class PlayerMove : ObjectStatus
 
     public void PlayerRevive()
     {
+        isRevived = true;
         CurHP = MaxHP;
         isDead = false;
         cannotMoveTimer = 0f;

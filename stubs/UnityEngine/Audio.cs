@@ -10,7 +10,5 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip) { }
     }
 }

@@ -179,8 +179,8 @@ namespace UnityEngine
                     if (b.running) { b.running = false; Messages.Send(b, Msg.OnDisable); }
                     if (b.awoken) Messages.Send(b, Msg.OnDestroy);
                 }
-                c.destroyed = true;
                 c.go.comps.Remove(c);
+                c.destroyed = true;
             }
             else o.destroyed = true;
         }

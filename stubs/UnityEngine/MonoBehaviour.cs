@@ -16,7 +16,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (destroyed || !go.activeInHierarchy || !go.InScene)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + go?.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + go?.name + "' is inactive!");
                 return null;
             }
             var co = new Coroutine(this, routine);
@@ -34,39 +34,13 @@ namespace UnityEngine
         {
             foreach (var co in World.coroutines) if (co.owner == this) co.done = true;
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-        public override bool keepWaiting => false; // the scheduler times it (see Coroutine)
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
+    public sealed class WaitForSecondsRealtime : YieldInstruction { internal readonly float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -104,7 +78,7 @@ namespace UnityEngine
                     continue;
                 }
                 var y = top.Current;
-                if (y is IEnumerator inner && !(y is CustomYieldInstruction)) { stack.Push(inner); continue; }
+                if (y is IEnumerator inner) { stack.Push(inner); continue; }
                 wait = y;
                 yieldFrame = EngineLoop.FrameCount;
                 if (y is WaitForSeconds ws) until = Time.scaledTime + ws.seconds;
@@ -139,7 +113,6 @@ namespace UnityEngine
                         WaitForSecondsRealtime _ => Time.unscaledTotal >= until - 1e-6,
                         Coroutine c => c.done,
                         AsyncOperation op => op.isDone,
-                        CustomYieldInstruction cy => !Messages.Guard(owner, "yield", () => cy.keepWaiting, false),
                         _ => true,
                     };
                     break;
@@ -211,13 +184,7 @@ namespace UnityEngine
         }
 
         internal static void Report(Object where, string what, Exception e) =>
-            Console.Error.WriteLine("Exception in " + (where?.GetType().Name ?? "?") + "." + what + ": " + e);
-
-        internal static T Guard<T>(Object where, string what, Func<T> f, T fallback)
-        {
-            try { return f(); }
-            catch (Exception e) { Report(where, what, e); return fallback; }
-        }
+            Console.Error.WriteLine("Exception in " + (where is null ? "" : where.GetType().Name + ".") + what + ": " + e);
     }
 
     // The script life cycle: Awake/OnEnable/OnDisable follow activeInHierarchy and enabled.

@@ -18,11 +18,10 @@ namespace UnityEngine
     {
         static int nextId;
         internal bool destroyed;
-        int id = ++nextId;
+        internal int id = ++nextId;
         string objName = "";
 
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().Name + ")";
         public override bool Equals(object o) => o is Object other ? this == other : o == null && !Alive(this);
         public override int GetHashCode() => id;
@@ -88,7 +87,6 @@ namespace UnityEngine
         internal bool activeSelfFlag = true, dontDestroy;
         string tagName = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -120,7 +118,11 @@ namespace UnityEngine
         {
             if (activeSelfFlag == value || destroyed) return;
             activeSelfFlag = value;
-            if (!value) foreach (var c in GetComponentsInChildren<Collider>(true)) c.epoch++;
+            if (!value)
+            {
+                foreach (var c in GetComponentsInChildren<Collider>(true)) c.epoch++;
+                foreach (var a in GetComponentsInChildren<Animator>(true)) a.Rebind();
+            }
             Life.RefreshTree(this);
         }
 
@@ -187,26 +189,11 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName) => Messages.SendToAll(this, methodName);
-
         public static GameObject Find(string name)
         {
             foreach (var go in World.objects)
                 if (!go.destroyed && go.name == name && go.InScene && go.activeInHierarchy) return go;
             return null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var go in World.objects)
-                if (!go.destroyed && go.tagName == tag && go.InScene && go.activeInHierarchy) return go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (var go in World.objects)
-                if (!go.destroyed && go.tagName == tag && go.InScene && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
         }
     }
 
@@ -224,7 +211,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
 
         // Called on a fresh clone after its fields were copied from the source (Instantiate).
         internal virtual void OnCloned(Component source) { }
@@ -236,8 +222,13 @@ namespace UnityEngine
         public bool enabled
         {
             get => enabledFlag;
-            set { if (enabledFlag == value) return; enabledFlag = value; if (this is MonoBehaviour mb) Life.Refresh(mb); }
+            set
+            {
+                if (enabledFlag == value) return;
+                enabledFlag = value;
+                if (this is MonoBehaviour mb) Life.Refresh(mb);
+                else if (!value && this is Animator a) a.Rebind();
+            }
         }
-        public bool isActiveAndEnabled => enabledFlag && go.activeInHierarchy;
     }
 }

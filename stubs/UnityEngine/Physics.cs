@@ -144,12 +144,8 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
         public RigidbodyConstraints constraints { get; set; }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
         public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion r) => transform.rotation = r;
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
@@ -172,8 +168,6 @@ namespace UnityEngine
     {
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
@@ -183,9 +177,7 @@ namespace UnityEngine
         public Rigidbody rigidbody { get; internal set; }
         public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
         public GameObject gameObject => transform.gameObject;
-        public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts => contactArray;
-        public int contactCount => contactArray.Length;
         public ContactPoint GetContact(int index) => contactArray[index];
     }
 
@@ -204,16 +196,12 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1;
         const float Skin = 0.02f;
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-        static readonly bool[,] ignored = new bool[32, 32];
-        static Dictionary<(Collider, Collider, int, int), bool> contacts = new Dictionary<(Collider, Collider, int, int), bool>();
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) =>
-            ignored[layer1, layer2] = ignored[layer2, layer1] = ignore;
+        // Touching pairs by (collider ids, their epochs).
+        static Dictionary<(int, int, int, int), (Collider a, Collider b, bool trigger)> contacts = new Dictionary<(int, int, int, int), (Collider, Collider, bool)>();
 
         internal static void Reset()
         {
             contacts.Clear();
-            Array.Clear(ignored);
             gravity = new Vector3(0, -9.81f, 0);
         }
 
@@ -257,7 +245,6 @@ namespace UnityEngine
             {
                 if (!rb.Live || rb.isKinematic) continue;
                 if (rb.useGravity) rb.velocity += gravity * dt;
-                if (rb.drag > 0f) rb.velocity *= Math.Max(0f, 1f - rb.drag * dt);
                 rb.velocity = rb.Mask(rb.velocity);
                 rb.transform.position += rb.velocity * dt;
                 var w = rb.angularVelocity;
@@ -271,7 +258,7 @@ namespace UnityEngine
             foreach (var c in World.colliders)
                 if (c.Live) { cols.Add(c); shapes.Add(c.GetShape()); bodies.Add(c.attachedRigidbody); }
 
-            var now = new Dictionary<(Collider, Collider, int, int), bool>();
+            var now = new Dictionary<(int, int, int, int), (Collider, Collider, bool)>();
             var events = new List<(Collider a, Collider b, bool trigger, bool stay, Vector3 n, float depth)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
@@ -280,18 +267,17 @@ namespace UnityEngine
                     if (ra == null && rb == null) continue;
                     if (ra != null && ReferenceEquals(ra, rb)) continue;
                     Collider a = cols[i], b = cols[j];
-                    if (ignored[a.go.layer, b.go.layer]) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && !(ra != null && !ra.isKinematic) && !(rb != null && !rb.isKinematic)) continue;
                     Shape sa = shapes[i], sb = shapes[j];
                     if (sa.max.x + Skin < sb.min.x || sb.max.x + Skin < sa.min.x || sa.max.y + Skin < sb.min.y ||
                         sb.max.y + Skin < sa.min.y || sa.max.z + Skin < sb.min.z || sb.max.z + Skin < sa.min.z) continue;
                     float depth = Shape.Depth(sa, sb, out var n);
-                    var key = (a, b, a.epoch, b.epoch);
+                    var key = (a.id, b.id, a.epoch, b.epoch);
                     bool was = contacts.ContainsKey(key);
                     if (depth > 0f || (was && !trigger && depth > -Skin))
                     {
-                        now[key] = trigger;
+                        now[key] = (a, b, trigger);
                         events.Add((a, b, trigger, was, n, depth));
                     }
                 }
@@ -299,8 +285,8 @@ namespace UnityEngine
             foreach (var old in contacts)
                 if (!now.ContainsKey(old.Key))
                 {
-                    var (a, b, _, _) = old.Key;
-                    if (old.Value) { Notify(a, Msg.OnTriggerExit, b); Notify(b, Msg.OnTriggerExit, a); }
+                    var (a, b, trigger) = old.Value;
+                    if (trigger) { Notify(a, Msg.OnTriggerExit, b); Notify(b, Msg.OnTriggerExit, a); }
                     else { Notify(a, Msg.OnCollisionExit, MakeCollision(a, b, Vector3.zero)); Notify(b, Msg.OnCollisionExit, MakeCollision(b, a, Vector3.zero)); }
                 }
             foreach (var e in events)
@@ -323,14 +309,12 @@ namespace UnityEngine
 
         static Collision MakeCollision(Collider self, Collider other, Vector3 normal)
         {
-            var ro = other.attachedRigidbody; var rs = self.attachedRigidbody;
             var point = other.transform.position + (self.transform.position - other.transform.position) * 0.5f;
             return new Collision
             {
                 collider = other,
-                rigidbody = ro,
-                relativeVelocity = (rs != null ? rs.velocity : Vector3.zero) - (ro != null ? ro.velocity : Vector3.zero),
-                contactArray = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } },
+                rigidbody = other.attachedRigidbody,
+                contactArray = new[] { new ContactPoint { point = point, normal = normal } },
             };
         }
 
@@ -373,6 +357,5 @@ namespace UnityEngine.AI
 {
     public class NavMeshObstacle : Behaviour
     {
-        public bool carving { get; set; }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => true;
     }
 
     public static class SceneManager
@@ -86,7 +85,6 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
         public static int targetFrameRate { get; set; } = -1;
         public static string persistentDataPath
         {
@@ -106,7 +104,6 @@ namespace UnityEngine
     {
         public static int width => 1080;
         public static int height => 1920;
-        public static int sleepTimeout { get; set; }
     }
 
     public static class QualitySettings { public static int vSyncCount { get; set; } = 1; }
@@ -114,12 +111,10 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Out.WriteLine(message);
-        public static void Log(object message, Object context) => Console.Out.WriteLine(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception e) => Console.Error.WriteLine("Exception: " + e);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -184,13 +179,14 @@ namespace UnityEngine
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
         static Store store;
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowNamedFloatingPointLiterals };
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
         static Store S
         {
             get
             {
                 if (store == null)
-                    store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) ?? new Store() : new Store();
+                    store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath), options) ?? new Store() : new Store();
                 return store;
             }
         }
@@ -202,9 +198,8 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Remove(key); S.floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); S.strings[key] = value; Save(); }
         public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
-        public static void DeleteKey(string key) { Remove(key); Save(); }
         public static void DeleteAll() { store = new Store(); Save(); }
-        public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(S));
+        public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(S, options));
         static void Remove(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
         internal static void Reset() => store = null;
     }
@@ -213,7 +208,6 @@ namespace UnityEngine
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
     }
 
     public static class Resources
@@ -239,7 +233,6 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { this.className = className; Keep(args); }
         public void Call(string methodName, params object[] args) => Keep(args);
         public T Call<T>(string methodName, params object[] args) { Keep(args); return Make<T>(methodName); }
-        public void CallStatic(string methodName, params object[] args) => Keep(args);
         public T CallStatic<T>(string methodName, params object[] args) { Keep(args); return Make<T>(methodName); }
         public T GetStatic<T>(string fieldName) => Make<T>(fieldName);
         public void Dispose() { }

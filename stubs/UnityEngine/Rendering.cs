@@ -9,11 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public Color backgroundColor { get; set; } = Color.black;
 
         public static Camera main
         {
@@ -25,22 +20,12 @@ namespace UnityEngine
             }
         }
 
-        // Pixels per world unit at distance 1 (perspective) or per unit (orthographic), vertical fov.
-        float Scale => orthographic ? Screen.height * 0.5f / orthographicSize
-            : Screen.height * 0.5f / (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-
+        // A pinhole projection with the vertical field of view onto the fixed portrait screen.
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             var p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float k = orthographic ? Scale : Scale / (Math.Abs(p.z) < 1e-6f ? 1e-6f : p.z);
+            float k = Screen.height * 0.5f / (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) / (Math.Abs(p.z) < 1e-6f ? 1e-6f : p.z);
             return new Vector3(Screen.width * 0.5f + p.x * k, Screen.height * 0.5f + p.y * k, p.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            float k = orthographic ? Scale : Scale / (Math.Abs(position.z) < 1e-6f ? 1e-6f : position.z);
-            var p = new Vector3((position.x - Screen.width * 0.5f) / k, (position.y - Screen.height * 0.5f) / k, position.z);
-            return transform.position + transform.rotation * p;
         }
     }
 
@@ -58,7 +43,6 @@ namespace UnityEngine
     }
 
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Sprite : Object { }
 
     public class Material : Object
@@ -101,7 +85,6 @@ namespace UnityEngine
             }
             set { Ensure(); mats[0] = value; owned = true; }
         }
-        public Material[] sharedMaterials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
         public Material[] materials
         {
             get { for (int i = 0; i < mats.Length; i++) mats[i] = mats[i] == null ? new Material() : new Material(mats[i]); owned = true; return (Material[])mats.Clone(); }
@@ -116,32 +99,27 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class ParticleSystem : Component
     {
-        bool playing = true, paused;
+        bool playing = true;
         public float time { get; set; }
-        public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
-        public bool isStopped => !playing;
+        public bool isPlaying => playing;
         public MainModule main => new MainModule(this);
 
-        public void Play(bool withChildren = true) => Each(withChildren, p => { if (!p.playing) p.time = 0; p.playing = true; p.paused = false; });
-        public void Stop(bool withChildren = true) => Each(withChildren, p => { p.playing = false; p.paused = false; });
-        public void Pause(bool withChildren = true) => Each(withChildren, p => p.paused = true);
+        public void Play(bool withChildren = true) => Each(withChildren, p => { if (!p.playing) p.time = 0; p.playing = true; });
+        public void Stop(bool withChildren = true) => Each(withChildren, p => p.playing = false);
         public void Clear(bool withChildren = true) { }
         public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true) =>
-            Each(withChildren, p => { p.time = restart ? t : p.time + t; p.playing = true; p.paused = true; });
+            Each(withChildren, p => p.time = restart ? t : p.time + t);
         void Each(bool withChildren, Action<ParticleSystem> a)
         {
             if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) a(p);
             else a(this);
         }
 
-        internal float duration = 5f, simulationSpeed = 1f;
+        internal float duration = 5f;
         internal bool loop = true;
         public struct MainModule
         {
@@ -149,7 +127,6 @@ namespace UnityEngine
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
             public float duration { get => ps.duration; set => ps.duration = value; }
             public bool loop { get => ps.loop; set => ps.loop = value; }
-            public float simulationSpeed { get => ps.simulationSpeed; set => ps.simulationSpeed = value; }
         }
     }
 
@@ -163,29 +140,32 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
 
         sealed class AnimEvent { public string parameter, method; public int value; public float delay, repeat; }
-        sealed class Timer { public AnimEvent ev; public float elapsed, next; }
+        sealed class Timer { public AnimEvent ev; public float elapsed, next; public int frame; }
 
         public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
+        // As in Unity, an animator on an inactive object does not take parameters (it starts from defaults).
+        bool Playing => go.activeInHierarchy;
         public void SetInteger(string name, int value)
         {
+            if (!Playing) return;
             int old = GetInteger(name);
             ints[name] = value;
             if (old == value) return;
             timers.RemoveAll(t => t.ev.parameter == name);
             foreach (var e in events)
-                if (e.parameter == name && e.value == value) timers.Add(new Timer { ev = e, next = e.delay });
+                if (e.parameter == name && e.value == value) timers.Add(new Timer { ev = e, next = e.delay, frame = EngineLoop.FrameCount });
         }
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public void SetTrigger(string name) => bools[name] = true;
-        public void ResetTrigger(string name) => bools[name] = false;
+        public void SetFloat(string name, float value) { if (Playing) floats[name] = value; }
+        public void SetBool(string name, bool value) { if (Playing) bools[name] = value; }
+        public void SetTrigger(string name) { if (Playing) bools[name] = true; }
 
         /// <summary>Stand-in extra: when the int parameter changes to value, method is called on this object
         /// (every script having it) after delay seconds of scaled time, then every repeat seconds (0 = once).</summary>
         public void AddEvent(string parameter, int value, string method, float delay = 0f, float repeat = 0f) =>
             events.Add(new AnimEvent { parameter = parameter, value = value, method = method, delay = delay, repeat = repeat });
+
+        // Disabling an animator (or its object) resets it: parameters back to defaults, pending events dropped.
+        internal void Rebind() { ints.Clear(); floats.Clear(); bools.Clear(); timers.Clear(); }
 
         internal static void TickEvents()
         {
@@ -195,7 +175,7 @@ namespace UnityEngine
                 foreach (var t in a.timers.ToArray())
                 {
                     if (!a.timers.Contains(t)) continue;
-                    t.elapsed += Time.deltaTime * a.speed;
+                    if (t.frame != EngineLoop.FrameCount) t.elapsed += Time.deltaTime * a.speed; // the clip starts at 0 this frame
                     if (t.elapsed < t.next - 1e-6f) continue;
                     if (t.ev.repeat > 0f) t.next += t.ev.repeat;
                     else a.timers.Remove(t);

@@ -46,26 +46,16 @@ namespace UnityEngine
             if (par != null) p = par.InverseTransformPoint(p);
             return Div(Quaternion.Inverse(lr) * (p - lp), ls);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         static Vector3 Div(Vector3 a, Vector3 s) =>
             new Vector3(s.x == 0 ? 0 : a.x / s.x, s.y == 0 ? 0 : a.y / s.y, s.z == 0 ? 0 : a.z / s.z);
 
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
         public void Translate(Vector3 t, Space relativeTo = Space.Self) =>
             position += relativeTo == Space.Self ? rotation * t : t;
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
             var q = Quaternion.Euler(eulers);
             if (relativeTo == Space.Self) localRotation = lr * q;
             else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) localRotation = lr * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -87,10 +77,6 @@ namespace UnityEngine
         public Transform GetChild(int index) => kids[index];
         public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
-        public int GetSiblingIndex() => par == null ? 0 : par.kids.IndexOf(this);
-        public void SetSiblingIndex(int i) { if (par == null) return; par.kids.Remove(this); par.kids.Insert(System.Math.Clamp(i, 0, par.kids.Count), this); }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public Transform Find(string path)
         {
@@ -103,11 +89,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (var k in kids.ToArray()) k.SetParent(null, true);
         }
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -152,7 +133,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100f, 100f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
         // Anchors are taken as the parent's centre: the anchored position is the local position.
         public Vector2 anchoredPosition { get => new Vector2(lp.x, lp.y); set => lp = new Vector3(value.x, value.y, lp.z); }
         public Vector3 anchoredPosition3D { get => lp; set => lp = value; }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase
     {
@@ -16,7 +15,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
         internal override UnityEventBase CloneEvent()
@@ -27,20 +25,6 @@ namespace UnityEngine.Events
         }
     }
 
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
-        public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
-        internal override UnityEventBase CloneEvent()
-        {
-            var e = (UnityEvent<T0>)MemberwiseClone();
-            e.calls = new List<UnityAction<T0>>(calls);
-            return e;
-        }
-    }
 }
 
 namespace UnityEngine.EventSystems
@@ -71,10 +55,8 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         float fill = 1f;
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
