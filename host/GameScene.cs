@@ -31,6 +31,14 @@ public static class GameScene
         O("MainLight").AddComponent<Light>();
         O("MapManager").AddComponent<MapManager>().MapObjs = new[] { Map(0), Map(1) };
         foreach (var n in new[] { "BulletParent", "EnemyParent", "obstaclesParent" }) O(n);
+        // No script places PathFinder or ObjectMove (no callers): a chaser that walks at the hero avoiding what is
+        // ahead, and a crate (tag Obj, saws bounce off it) that slides by its Speed, in opposite corners.
+        Mover(O("PathFinder", null, new Vector3(-30f, 1f, 45f))).gameObject.AddComponent<PathFinder>().period = 0.5f;
+        var crate = O("ObjectMove", null, new Vector3(30f, 1f, 45f));
+        crate.tag = "Obj";
+        B.Box(crate, new Vector3(2f, 2f, 2f), false);
+        Mover(crate);
+        crate.AddComponent<ObjectMove>();
         Ui();
         Wire(player.GetComponent<PlayerMove>());
         Effects();
@@ -126,6 +134,8 @@ public static class GameScene
         Bt("buffButton1", paper, () => GM.PressStartBtn());
         Bt("buffButton2", paper, () => GM.RollADBuff(), false);
         T("keyTxt", named["buffButton0"]);
+        // The home button sits on the start panel (it locks the buff buttons), so it shows wherever that panel does.
+        Bt("GoBacktoLobby", start, () => GM.GoBacktoLobby());
 
         var win = O("WinPanel", c, false);
         foreach (var n in new[] { "WinStageTxt", "moneyTxt", "moenyMoreTxt" }) T(n, win);
@@ -156,7 +166,6 @@ public static class GameScene
         Bt("reviveOKBtn", revive, () => GM.ReviveBtnClick());
         Bt("reviveNoBtn", revive, () => GM.ReviveNoBtnClick());
         Bt("tutorialPanel", c, () => GM.TutoClick(), false);
-        Bt("GoBacktoLobby", c, () => GM.GoBacktoLobby());
         Fx("moneyEffect", c, 2f);
         var black = I("blackPanel", c);
         black.color = Color.clear;
@@ -355,27 +364,7 @@ public static class GameScene
     // Buttons call the scene's GameManager (made after its UI).
     static GameManager GM => GameManager.instance;
 
-    // Sets a field by name, private [SerializeField] ones included (what the inspector would have saved).
-    internal static void Set(object target, string field, object value)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f == null) continue;
-            if (value is Array a && f.FieldType.IsArray && f.FieldType != value.GetType())
-            {
-                var typed = Array.CreateInstance(f.FieldType.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) typed.SetValue(Convert(a.GetValue(i), f.FieldType.GetElementType()), i);
-                value = typed;
-            }
-            f.SetValue(target, Convert(value, f.FieldType));
-            return;
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
-
-    static object Convert(object v, Type t) =>
-        v is GameObject g && typeof(Component).IsAssignableFrom(t) ? g.GetComponent(t) : v;
+    internal static void Set(object target, string field, object value) => B.Set(target, field, value);
 
     // Fills every unset inspector field (public, or [SerializeField]) holding a GameObject or a component, or an
     // array of them, from the scene objects named after it (arrays: name0, name1, ...).
@@ -388,7 +377,7 @@ public static class GameScene
             if (!inspector || f.GetValue(c) != null || (t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t))) continue;
             if (!f.FieldType.IsArray)
             {
-                if (named.TryGetValue(f.Name, out var g)) f.SetValue(c, Convert(g, t));
+                if (named.TryGetValue(f.Name, out var g)) f.SetValue(c, B.As(g, t));
                 continue;
             }
             var list = new List<GameObject>();

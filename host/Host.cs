@@ -81,7 +81,12 @@ public static class Host
                 sb.Append("\n  hero at ").Append(hero.transform.position.ToString()).Append(" HP ").Append(hero.CurHP).Append('/').Append(hero.MaxHP);
             else sb.Append("\n  no hero");
             if (GameManager.instance != null && GameManager.instance.EnemyList != null)
+            {
                 sb.Append("\n  enemies in play ").Append(GameManager.instance.EnemyList.Count);
+                // Where they are, so a player can aim the joystick (screen right = +x, screen up = +z).
+                foreach (var e in GameManager.instance.EnemyList)
+                    sb.Append("\n    ").Append(e.name.Replace("(Clone)", "")).Append(" at ").Append(e.transform.position.ToString());
+            }
         }
         return sb.ToString();
     }

@@ -62,12 +62,12 @@ public static class LobbyScene
         B.Btn("CloseSettingPanel", lobby.SettingPanel, lobby.CloseSettingPanel);
         lobby.char_Armor = armor;
         lobby.char_Weapon = weapons;
-        Set(lobby, "_ani", ani);
-        Set(lobby, "UpgradeEffectPrefab", prefabs);
-        Set(lobby, "UpgradeCircleEffect", circles);
-        Set(lobby, "levelUpEffect", levelUp);
-        Set(lobby, "levelUpSword", swords);
-        Set(lobby, "MoneyTxt", B.Txt("MoneyTxt", ui));
+        B.Set(lobby, "_ani", ani);
+        B.Set(lobby, "UpgradeEffectPrefab", prefabs);
+        B.Set(lobby, "UpgradeCircleEffect", circles);
+        B.Set(lobby, "levelUpEffect", levelUp);
+        B.Set(lobby, "levelUpSword", swords);
+        B.Set(lobby, "MoneyTxt", B.Txt("MoneyTxt", ui));
 
         // Lobby characters: three walk waypoint loops, three pose (stand, sit, lean).
         for (int i = 0; i < 6; i++)
@@ -90,11 +90,8 @@ public static class LobbyScene
     // A one-shot effect: inactive, switched off again 1 s after each enable.
     static GameObject Effect(GameObject go)
     {
-        Set(B.Add<DeactiveSoon>(go), "Timer", 1f);
+        B.Set(B.Add<DeactiveSoon>(go), "Timer", 1f);
         go.SetActive(false);
         return go;
     }
-
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
 }

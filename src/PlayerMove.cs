@@ -4,44 +4,36 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The hero. Moves with the UIManager joystick, swings the sword every AttackTime / 10 s, takes
-/// damage (shields first), and runs the revive / death flow with GameManager.
-/// Animator "animation": 0 idle, 1 run, 2 swing, 3 dead, 4 portal, 5 victory.
+/// The hero. Runs the way the UIManager joystick points, swings the sword at an enemy in reach once
+/// his stamina time has passed, takes damage (shields first), and runs the revive / death flow with
+/// GameManager. Animator "animation": 0 idle, 1 run, 2 swing, 3 dead, 4 portal, 5 victory.
 /// </summary>
 public class PlayerMove : ObjectStatus
 {
     public static PlayerMove instance;
 
-    [Header("Scene")]
     // Child with SwordEffect and its trigger collider, in front of the hero.
     public GameObject Sword;
-    // Fill image of the HPMyScript bar (a child of that bar).
+    // Fill image of the HPMyScript bar.
     public Image HPBarFill;
-
-    [Header("Move")]
-    // Replaced by DataManager.PlayerDatas[0] when that entry is filled in.
-    public float MaxSpeed = 10f;
-    // Speed gained per frame toward the joystick direction (Friction is also per frame).
-    public float Accelerate = 1f;
-    // Seconds the joystick is ignored after a hit.
-    public float CannotMoveTimer = 0.3f;
+    // Distance from the hero at which an enemy is struck by the sword (at SwordPower 0).
+    public float AttackRange = 4.5f;
 
     [HideInInspector] public float Damage;
     [HideInInspector] public float ElectricPower;
     [HideInInspector] public int SwordPower;
-    // "Stamina time" of the lobby's SP upgrade: the time of ten sword swings (3 s at level 0).
+    // The lobby's "stamina time" (SP upgrade): seconds the hero needs after a swing before the next.
     [HideInInspector] public float AttackTime;
-    const int SwingsPerStamina = 10;
     [HideInInspector] public bool isDead;
     // Set while a boss push wave carries the hero.
     [HideInInspector] public bool IsCatch;
 
+    const float SwingPoseTime = 0.3f;
     Rigidbody _rb;
     Animator _ani;
     Vector3 swordScale;
-    float attackTimer;
-    float swingTimer;
-    float cannotMoveTimer;
+    float maxSpeed, accelerate, cannotMoveTime;
+    float attackTimer, swingTimer, cannotMoveTimer;
     bool isRevived;
 
     void Awake()
@@ -53,46 +45,45 @@ public class PlayerMove : ObjectStatus
         _ani = GetComponentInChildren<Animator>();
         swordScale = Sword.transform.localScale;
         DataManager data = DataManager.instance;
-        // Same formulas as the lobby's upgrade texts: attack 10+10L, HP 100+50L, 3-2L/(20+L) s.
+        // The lobby's upgrade texts: attack 10+10L, HP 100+50L, stamina 3-2L/(20+L) s.
         Damage = 10f + 10f * data.AttackLevel;
         MaxHP = 100f + 50f * data.HPLevel;
         CurHP = MaxHP;
         AttackTime = 3f - 2f * data.SPLevel / (20f + data.SPLevel);
-        if (data.PlayerDatas != null && data.PlayerDatas.Length > 0 && data.PlayerDatas[0].MaxSpeed > 0f)
-        {
-            MaxSpeed = data.PlayerDatas[0].MaxSpeed;
-            Accelerate = data.PlayerDatas[0].Accelerate;
-            Friction = data.PlayerDatas[0].Friction;
-            CannotMoveTimer = data.PlayerDatas[0].CannotMoveTimer;
-        }
+        attackTimer = AttackTime;
+        DataManager.PlayerData move = data.PlayerDatas[0];
+        maxSpeed = move.MaxSpeed;
+        accelerate = move.Accelerate;
+        Friction = move.Friction;
+        cannotMoveTime = move.CannotMoveTimer;
     }
 
     void Update()
     {
         Vector3 dir = UIManager.instance.JoystickDir;
-        dir.y = 0f;
         cannotMoveTimer -= Time.deltaTime;
+        swingTimer -= Time.deltaTime;
+        attackTimer += Time.deltaTime;
         bool isMove = dir.magnitude > 0.1f && !IsCatch && cannotMoveTimer <= 0f;
         if (isMove)
         {
             dir.Normalize();
-            Speed = Vector3.MoveTowards(Speed, dir * MaxSpeed, Accelerate);
-            transform.rotation = Quaternion.Euler(0f, Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg, 0f);
+            // Accelerate is per frame, as Friction is.
+            Speed = Vector3.MoveTowards(Speed, dir * maxSpeed, accelerate);
+            if (swingTimer <= 0f)
+                Face(dir);
         }
         else
         {
             Speed *= 1f - Friction;
         }
-
-        // The sword swings on its own; re-enabling SwordEffect opens its hit window (3 frames)
-        // and clears its list of enemies already hit.
-        float swingTime = AttackTime / SwingsPerStamina;
-        attackTimer += Time.deltaTime;
-        swingTimer -= Time.deltaTime;
-        if (attackTimer >= swingTime)
+        GameObject target = attackTimer >= AttackTime ? EnemyInReach() : null;
+        if (target != null)
         {
+            // Re-enabling SwordEffect opens its 3-frame hit window and clears its list of enemies hit.
             attackTimer = 0f;
-            swingTimer = swingTime * 0.5f;
+            swingTimer = SwingPoseTime;
+            Face(target.transform.position - transform.position);
             Sword.SetActive(false);
             Sword.SetActive(true);
         }
@@ -106,13 +97,37 @@ public class PlayerMove : ObjectStatus
         _rb.velocity = IsCatch ? Vector3.zero : Speed;
     }
 
+    void Face(Vector3 dir)
+    {
+        transform.rotation = Quaternion.Euler(0f, Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg, 0f);
+    }
+
+    GameObject EnemyInReach()
+    {
+        // The sword-size buff lengthens the reach as it enlarges the sword.
+        float reach = AttackRange * (1f + 0.25f * SwordPower);
+        GameObject result = null;
+        foreach (GameObject enemy in GameManager.instance.EnemyList)
+        {
+            Vector3 d = enemy.transform.position - transform.position;
+            d.y = 0f;
+            if (enemy.activeInHierarchy && d.magnitude <= reach)
+            {
+                reach = d.magnitude;
+                result = enemy;
+            }
+        }
+        return result;
+    }
+
     public void ChangeAnimator(int index)
     {
         _ani.SetInteger("animation", index);
     }
 
     /// <summary>
-    /// Hit by a projectile, an effect or an enemy (src). A buff shield takes the hit first.
+    /// Hit by a projectile, an effect or an enemy (src). A shield of the shield buff takes the hit
+    /// instead, one shield per hit.
     /// </summary>
     public void PlayerGetDamage(float _damage, GameObject src)
     {
@@ -123,74 +138,65 @@ public class PlayerMove : ObjectStatus
         GameManager gm = GameManager.instance;
         if (gm.buffShieldInt > 0)
         {
-            // Three charges; each one used hides one shield (the last visual goes with the last).
             gm.buffShieldInt--;
-            if (gm.buffShieldInt < gm.buffShield.Length)
-            {
-                gm.buffShield[gm.buffShieldInt].SetActive(false);
-            }
+            gm.buffShield[gm.buffShieldInt].SetActive(false);
             cameraMove.CameraShake(0.1f, 0.2f, 30);
             return;
         }
         CurHP -= _damage;
         if (CurHP < 0f)
-        {
             CurHP = 0f;
-        }
         ChangeHPBarImage();
         cameraMove.CameraShake(0.2f, 0.5f, 30);
         MMVibrationManager.Haptic(HapticTypes.LightImpact, false);
-        // Short push away from the source; the joystick is ignored meanwhile.
+        // Pushed away from the source; the joystick is ignored meanwhile.
         Vector3 back = transform.position - src.transform.position;
         back.y = 0f;
-        Speed = back.normalized * MaxSpeed;
-        cannotMoveTimer = CannotMoveTimer;
-        if (CurHP <= 0f && isRevived)
+        Speed = back.normalized * maxSpeed;
+        cannotMoveTimer = cannotMoveTime;
+        if (CurHP > 0f)
+            return;
+        if (isRevived)
         {
-            // One revive per run: the revive panel's buttons stay locked after it was used.
+            // One revive per stage: ReviveGetReward leaves the revive panel's buttons locked.
             PlayerDead();
+            return;
         }
-        else if (CurHP <= 0f)
-        {
-            // The game pauses behind the revive panel; ReviveGetReward or ReviveNoBtnClick resume.
-            isDead = true;
-            Speed = Vector3.zero;
-            _rb.velocity = Vector3.zero;
-            enabled = false;
-            Time.timeScale = 0f;
-            gm.RevivePanelOn();
-        }
+        // The game pauses behind the revive panel; ReviveGetReward or ReviveNoBtnClick resume it.
+        isDead = true;
+        enabled = false;
+        Speed = Vector3.zero;
+        _rb.velocity = Vector3.zero;
+        Time.timeScale = 0f;
+        gm.RevivePanelOn();
     }
 
     /// <summary>
-    /// Stage end: stops moving, swinging and being carried, and hides the joystick. Works while
-    /// disabled and keeps the current animation.
+    /// Stage end: stops moving, swinging and being carried. Works while disabled and keeps the
+    /// current animation (GameManager hides the joystick).
     /// </summary>
     public void EndInit()
     {
         Speed = Vector3.zero;
         _rb.velocity = Vector3.zero;
-        attackTimer = 0f;
         swingTimer = 0f;
         IsCatch = false;
         Sword.SetActive(false);
-        UIManager.instance.JoystickBack.SetActive(false);
     }
 
     public void PlayerRevive()
     {
         isRevived = true;
-        CurHP = MaxHP;
         isDead = false;
+        CurHP = MaxHP;
         cannotMoveTimer = 0f;
         ChangeAnimator(0);
         ChangeHPBarImage();
-        HPBarFill.GetComponentInParent<HPMyScript>().HPBarInit();
     }
 
     /// <summary>
-    /// Revive declined: death pose, buffs and camera off, then the lose panel. The wait runs on
-    /// GameManager because this script is disabled now.
+    /// Revive declined (or a second death): death pose, buffs and camera off, then the lose panel.
+    /// The wait runs on GameManager because this script is disabled.
     /// </summary>
     public void PlayerDead()
     {
@@ -231,9 +237,7 @@ public class PlayerMove : ObjectStatus
     {
         GameManager.instance.UIComboTexting();
         if (isSword)
-        {
             Camera.main.GetComponent<CameraMove>().CameraShake(0.1f, 0.2f, 30);
-        }
     }
 
     /// <summary>
