@@ -35,7 +35,9 @@ public static class EnemyPrefabs
     }
 
     // Root: tag AI, the AI script, a dynamic body without gravity and a solid collider; the Animator sits on a
-    // "Model" child (HPScript reads its scale). HP, timers and damage come from MonsterCSV at spawn.
+    // "Model" child (HPScript reads its scale). HP, timers and damage come from MonsterCSV at spawn. Friction sets
+    // the knockback slides (about v / (60 * Friction)): 0.1 carries the archer's and spear's death push (4/Friction)
+    // and the spear's lunge (80, its Range) about 7 and 13 units; the mage and knight push 40/Friction, so 0.3.
     static T Enemy<T>(string name, float range, float speed, float scale) where T : AI
     {
         var g = B.Prefab(name);
@@ -77,6 +79,7 @@ public static class EnemyPrefabs
     static GameObject Mage(string name, MageMove.AttackState level, int n, GameObject remain = null)
     {
         var m = Enemy<MageMove>(name, 18f, 8f, 1f);
+        m.Friction = 0.3f;
         m.Level = level;
         m.RangeEffect = Circle("RangeEffect", m, Vector3.zero, remain);
         m.RangePrefabs = Many(n, i => Circle("RangePrefabs" + i, m, Quaternion.Euler(0f, 90f * i, 0f) * Vector3.forward * 6f, null));
@@ -112,6 +115,7 @@ public static class EnemyPrefabs
     {
         bool fan = level == KnightMove.AttackState.Fan;
         var k = Enemy<KnightMove>(name, fan ? 6f : 9f, 10f, 1f);
+        k.Friction = 0.3f;
         var g = k.gameObject;
         k.Level = level;
         if (fan)

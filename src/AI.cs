@@ -122,8 +122,8 @@ public class AI : ObjectStatus
         {
             RangeEffect.SetActive(false);
         }
-        // 2/Friction slides about the same distance whatever Friction is (like the death push).
-        Vector3 back = (transform.position - Player.transform.position).normalized * (2f / Friction);
+        // Speed keeps (1 - Friction) per frame, so a push v slides about v / (60 * Friction): 2 units here.
+        Vector3 back = (transform.position - Player.transform.position).normalized * (120f * Friction);
         back.y = 0f;
         Speed = back;
         BackMove();

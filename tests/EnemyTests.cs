@@ -109,9 +109,10 @@ public class EnemyTests
         ai.EnemyGetDamage(hit);
         Assert.True(ai.IsGetHit && !ai.IsAttackReady && !ai.RangeEffect.activeSelf);
         Assert.Equal(0f, ai.IsEndure);
-        Play.Do("wait 0.5");
+        Play.Do("wait 0.25");
+        Assert.True(Vector3.Distance(ai.transform.position, Hero.transform.position) > Vector3.Distance(from, Hero.transform.position) + 1.5f);
+        Play.Do("wait 0.1");
         Assert.False(ai.IsGetHit);
-        Assert.True(Vector3.Distance(ai.transform.position, Hero.transform.position) > Vector3.Distance(from, Hero.transform.position) + 1f);
         int count = GM.EnemyCount;
         ai.EnemyGetDamage(ai.MaxHP);
         ai.EnemyGetDamage(ai.MaxHP);
