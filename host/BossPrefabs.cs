@@ -8,18 +8,10 @@ public static class BossPrefabs
 {
     public static GameObject[] Build() => [Archer(), Mage(), Knight(), Spear()];
 
-    // Sets inspector fields (public or [SerializeField] private) by name; a name starting with '?' is optional.
+    // Sets inspector fields by name/value pairs (what the inspector would have saved).
     static T Set<T>(T c, params object[] kv) where T : Component
     {
-        for (int i = 0; i < kv.Length; i += 2)
-        {
-            var name = ((string)kv[i]).TrimStart('?');
-            FieldInfo f = null;
-            for (var t = c.GetType(); f == null && t != null; t = t.BaseType)
-                f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) f.SetValue(c, kv[i + 1]);
-            else if (((string)kv[i])[0] != '?') throw new System.MissingFieldException(c.GetType().Name, name);
-        }
+        for (int i = 0; i < kv.Length; i += 2) B.Set(c, (string)kv[i], kv[i + 1]);
         return c;
     }
 
@@ -57,7 +49,8 @@ public static class BossPrefabs
     {
         var col = B.Sphere(go, radius, true);
         if (body) B.Body(go, true);
-        var list = new List<object>(kv) { "?_col", col };
+        var list = new List<object>(kv);
+        if (typeof(T).GetField("_col", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) list.AddRange(["_col", col]);
         if (fx != null) list.AddRange([fx, Fx(go)]);
         return C<T>(go, [.. list]);
     }

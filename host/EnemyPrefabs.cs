@@ -91,9 +91,9 @@ public static class EnemyPrefabs
         var g = Warning<EnemyCircleAttack>(name, owner.gameObject, local, 0f);
         B.Sphere(g, 3f, true);
         var c = g.GetComponent<EnemyCircleAttack>();
-        Set(c, "AttackEffect", Fx("AttackEffect", g, 1f));
-        Set(c, "_ai", owner);
-        Set(c, "RemainEffect", remain);
+        B.Set(c, "AttackEffect", Fx("AttackEffect", g, 1f));
+        B.Set(c, "_ai", owner);
+        B.Set(c, "RemainEffect", remain);
         return g;
     }
 
@@ -105,7 +105,7 @@ public static class EnemyPrefabs
         B.Sprite(g);
         var ready = B.Obj("ReadyEffect", g);
         B.Sprite(ready);
-        Set(g.AddComponent<T>(), "ReadyEffect", ready);
+        B.Set(g.AddComponent<T>(), "ReadyEffect", ready);
         return g;
     }
 

@@ -56,9 +56,9 @@ public static class GameScene
         gm.EnemyHPBarPrefab = HPBar();
         gm.BossPrefab = BossPrefabs.Build();
         gm.obstacles = new[] { SawPrefab(), CrossBowPrefab() };
-        Set(gm, "buffSprite", Sprites("Sword", "Shield", "Damage", "MaxHP", "Heal", "Dragon", "Electric", "SwordSize"));
-        Set(gm, "boxOpenSprite", Sprites("BoxOpen")[0]);
-        Set(gm, "boxNormalSprite", Sprites("BoxNormal")[0]);
+        B.Set(gm, "buffSprite", Sprites("Sword", "Shield", "Damage", "MaxHP", "Heal", "Dragon", "Electric", "SwordSize"));
+        B.Set(gm, "boxOpenSprite", Sprites("BoxOpen")[0]);
+        B.Set(gm, "boxNormalSprite", Sprites("BoxNormal")[0]);
         named = null;
     }
 
@@ -76,8 +76,8 @@ public static class GameScene
         var sword = O("Sword", p, new Vector3(0f, 0f, 2.5f), false);
         B.Box(sword, new Vector3(6f, 2f, 4f), true);
         var se = sword.AddComponent<SwordEffect>();
-        Set(se, "SwordHitEffect", Many(3, i => Fx("SwordHitEffect" + i, null, 0.5f)));
-        Set(se, "HitEffect", Fx("HitEffect", p, 0.5f));
+        B.Set(se, "SwordHitEffect", Many(3, i => Fx("SwordHitEffect" + i, null, 0.5f)));
+        B.Set(se, "HitEffect", Fx("HitEffect", p, 0.5f));
         O("buffDamage", p, false);
         p.AddComponent<PlayerMove>();
         return p;
@@ -199,7 +199,7 @@ public static class GameScene
             float a = i * Mathf.PI * 0.5f;
             var blade = B.Obj("CTRWeapon", s, new Vector3(3f * Mathf.Cos(a), 3f * Mathf.Sin(a), 0f));
             B.Box(blade, new Vector3(2f, 2f, 2f), true);
-            Set(blade.AddComponent<CTRWeapon>(), "HitEffect", Fx("HitEffect", blade, 0.5f));
+            B.Set(blade.AddComponent<CTRWeapon>(), "HitEffect", Fx("HitEffect", blade, 0.5f));
 
             // Dragon i: the "Attack" parameter is 1 while enemies live; each 1.5 s the clip launches a missile.
             var d = O("dragonEffect" + i, root, false);
@@ -227,7 +227,7 @@ public static class GameScene
         var e = O("electricEffect", root, false);
         B.Sphere(e, 0.5f, true);
         B.Body(e, true);
-        Set(e.AddComponent<ElectricBuff>(), "HitEffect", Fx("HitEffect", e, 0.5f));
+        B.Set(e.AddComponent<ElectricBuff>(), "HitEffect", Fx("HitEffect", e, 0.5f));
     }
 
     // ---- prefabs ---------------------------------------------------------------------------------------------
@@ -273,8 +273,8 @@ public static class GameScene
         b.BulletLifeTime = 5f;
         var fx = B.Obj("AttackEffect", g, false);
         B.Sphere(fx, radius + 1f, true);
-        Set(fx.AddComponent<Bullet0Effect>(), "Parent", g);
-        Set(b, "AttackEffect", fx);
+        B.Set(fx.AddComponent<Bullet0Effect>(), "Parent", g);
+        B.Set(b, "AttackEffect", fx);
         return g;
     }
 
@@ -340,7 +340,7 @@ public static class GameScene
     {
         var g = B.Obj(n, p, false);
         Reg(g);
-        Set(g.AddComponent<DeactiveSoon>(), "Timer", timer);
+        B.Set(g.AddComponent<DeactiveSoon>(), "Timer", timer);
         return g;
     }
 
@@ -364,8 +364,6 @@ public static class GameScene
     // Buttons call the scene's GameManager (made after its UI).
     static GameManager GM => GameManager.instance;
 
-    internal static void Set(object target, string field, object value) => B.Set(target, field, value);
-
     // Fills every unset inspector field (public, or [SerializeField]) holding a GameObject or a component, or an
     // array of them, from the scene objects named after it (arrays: name0, name1, ...).
     static void Wire(Component c)
@@ -382,7 +380,7 @@ public static class GameScene
             }
             var list = new List<GameObject>();
             while (named.TryGetValue(f.Name + list.Count, out var g)) list.Add(g);
-            if (list.Count > 0) Set(c, f.Name, list.ToArray());
+            if (list.Count > 0) B.Set(c, f.Name, list.ToArray());
         }
     }
 }
