@@ -199,7 +199,12 @@ public static class GameScene
             float a = i * Mathf.PI * 0.5f;
             var blade = B.Obj("CTRWeapon", s, new Vector3(3f * Mathf.Cos(a), 3f * Mathf.Sin(a), 0f));
             B.Box(blade, new Vector3(2f, 2f, 2f), true);
-            B.Set(blade.AddComponent<CTRWeapon>(), "HitEffect", Fx("HitEffect", blade, 0.5f));
+            // The hit effect detaches at the enemy and comes back to the blade when it ends.
+            var hit = O("HitEffect", blade, false);
+            var back = hit.AddComponent<DeactiveAndSetparent>();
+            back.Timer = 0.5f;
+            B.Set(back, "Parent", blade);
+            B.Set(blade.AddComponent<CTRWeapon>(), "HitEffect", hit);
 
             // Dragon i: the "Attack" parameter is 1 while enemies live; each 1.5 s the clip launches a missile.
             var d = O("dragonEffect" + i, root, false);

@@ -171,10 +171,12 @@ public class HeroTests
         var blade = GM.buffSword[0].GetComponentInChildren<CTRWeapon>();
         var missiles = GM.dragonEffect[0].GetComponent<draonEffect>().missilePrefab;
         var spark = (GameObject)Field(GM.electricEffect.GetComponent<ElectricBuff>(), "HitEffect");
-        Chase(() => false, 4f);
+        var bladeHit = (GameObject)Field(blade, "HitEffect");
+        bool bladeStruck = false;
+        Chase(() => { bladeStruck |= bladeHit.activeSelf && bladeHit.transform.parent == null; return false; }, 4f);
         Assert.Equal(Hero.transform.position, GM.buffSword[0].transform.position);
-        // A hit leaves each weapon's hit effect detached at the enemy.
-        Assert.Null(((GameObject)Field(blade, "HitEffect")).transform.parent);
+        // A hit shows each weapon's hit effect detached at the enemy.
+        Assert.True(bladeStruck);
         Assert.Contains(missiles, m => m.GetComponent<dragonMissile>().effect.transform.parent == null);
         Assert.Null(spark.transform.parent);
     }
