@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace MoreMountains.NiceVibrations
 {
-    public enum HapticTypes { Selection, Success, Warning, Failure, LightImpact, MediumImpact, HeavyImpact, None }
+    public enum HapticTypes { LightImpact }
 
     public static class MMVibrationManager
     {

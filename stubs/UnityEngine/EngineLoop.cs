@@ -86,13 +86,11 @@ namespace UnityEngine
         static float frameDelta, scale = 1f;
 
         public static float time => (float)scaledTime;
-        public static float unscaledTime => (float)unscaledTotal;
         public static float realtimeSinceStartup => (float)unscaledTotal;
         public static float deltaTime => inFixed ? fixedDeltaTime : frameDelta;
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
-        public static int frameCount => EngineLoop.FrameCount;
 
         internal static void BeginFrame()
         {

@@ -25,11 +25,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in World.coroutines) if (co.owner == this && co.root == routine) co.done = true;
-        }
         public void StopAllCoroutines()
         {
             foreach (var co in World.coroutines) if (co.owner == this) co.done = true;
@@ -46,14 +41,13 @@ namespace UnityEngine
     {
         internal enum Phase { Update, Fixed, EndOfFrame }
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         object wait;
         int yieldFrame;
         double until;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; root = routine; stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
         // Runs the routine until its next yield (or its end).
         internal void Advance()

@@ -27,7 +27,6 @@ namespace UnityEngine
         public override int GetHashCode() => id;
 
         internal static bool Alive(Object o) => o is not null && !o.destroyed;
-        public static implicit operator bool(Object o) => Alive(o);
         public static bool operator ==(Object a, Object b)
         {
             bool la = Alive(a), lb = Alive(b);
@@ -39,12 +38,8 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, false, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, parent, false, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            Cloner.Clone(original, parent, worldPositionStays, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Cloner.Clone(original, null, false, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            Cloner.Clone(original, parent, false, (position, rotation));
 
         public static void Destroy(Object obj, float t = 0f)
         {
@@ -104,7 +99,6 @@ namespace UnityEngine
         }
 
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public string tag { get => tagName; set => tagName = value ?? "Untagged"; }
         public int layer { get; set; }
         public bool activeSelf => activeSelfFlag;
@@ -206,8 +200,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.CompareTag(t);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();

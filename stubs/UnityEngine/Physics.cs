@@ -95,9 +95,8 @@ namespace UnityEngine
         }
 
         // Distance along a normalized ray to this shape, or -1 (an origin inside does not hit, as in Unity).
-        public float Ray(Vector3 o, Vector3 d, out Vector3 n)
+        public float Ray(Vector3 o, Vector3 d)
         {
-            n = Vector3.zero;
             if (!box)
             {
                 var m = o - c;
@@ -106,25 +105,22 @@ namespace UnityEngine
                 float disc = bq * bq - cq;
                 if (bq > 0f || disc < 0f) return -1f;
                 float t = -bq - (float)Math.Sqrt(disc);
-                n = (o + d * t - c).normalized;
                 return t;
             }
             float tmin = float.MinValue, tmax = float.MaxValue;
-            int axis = -1; float sign = 0;
+            int axis = -1;
             for (int i = 0; i < 3; i++)
             {
                 float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, di = i == 0 ? d.x : i == 1 ? d.y : d.z;
                 float lo = i == 0 ? min.x : i == 1 ? min.y : min.z, hi = i == 0 ? max.x : i == 1 ? max.y : max.z;
                 if (Math.Abs(di) < 1e-9f) { if (oi < lo || oi > hi) return -1f; continue; }
                 float t1 = (lo - oi) / di, t2 = (hi - oi) / di;
-                float s = -1f;
-                if (t1 > t2) { (t1, t2) = (t2, t1); s = 1f; }
-                if (t1 > tmin) { tmin = t1; axis = i; sign = s; }
+                if (t1 > t2) (t1, t2) = (t2, t1);
+                if (t1 > tmin) { tmin = t1; axis = i; }
                 if (t2 < tmax) tmax = t2;
                 if (tmin > tmax) return -1f;
             }
             if (tmin < 0f || axis < 0) return -1f;
-            n = axis == 0 ? new Vector3(sign, 0, 0) : axis == 1 ? new Vector3(0, sign, 0) : new Vector3(0, 0, sign);
             return tmin;
         }
     }
@@ -132,10 +128,8 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112
     }
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 
     public class Rigidbody : Component
     {
@@ -143,20 +137,7 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
         public RigidbodyConstraints constraints { get; set; }
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
         internal bool Live => !destroyed && go.InScene && go.activeInHierarchy;
         internal Vector3 Mask(Vector3 v) => new Vector3(
             (constraints & RigidbodyConstraints.FreezePositionX) != 0 ? 0 : v.x,
@@ -166,7 +147,6 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
     }
 
@@ -176,16 +156,11 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get; internal set; }
         public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
-        public GameObject gameObject => transform.gameObject;
-        public ContactPoint[] contacts => contactArray;
         public ContactPoint GetContact(int index) => contactArray[index];
     }
 
     public struct RaycastHit
     {
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Transform transform => collider == null ? null : rigidbody != null ? rigidbody.transform : collider.transform;
@@ -216,8 +191,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(origin, direction, out _, maxDistance, layerMask);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = default;
@@ -228,11 +201,11 @@ namespace UnityEngine
             foreach (var c in World.colliders.ToArray())
             {
                 if (!c.Live || !InMask(c, layerMask)) continue;
-                float t = c.GetShape().Ray(origin, d, out var n);
+                float t = c.GetShape().Ray(origin, d);
                 if (t >= 0f && t <= best)
                 {
                     best = t; hit = true;
-                    hitInfo = new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = c };
+                    hitInfo = new RaycastHit { collider = c };
                 }
             }
             return hit;
@@ -309,12 +282,11 @@ namespace UnityEngine
 
         static Collision MakeCollision(Collider self, Collider other, Vector3 normal)
         {
-            var point = other.transform.position + (self.transform.position - other.transform.position) * 0.5f;
             return new Collision
             {
                 collider = other,
                 rigidbody = other.attachedRigidbody,
-                contactArray = new[] { new ContactPoint { point = point, normal = normal } },
+                contactArray = new[] { new ContactPoint { normal = normal } },
             };
         }
 

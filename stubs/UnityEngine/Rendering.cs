@@ -29,12 +29,9 @@ namespace UnityEngine
         }
     }
 
-    public enum LightShadows { None, Hard, Soft }
     public class Light : Behaviour
     {
         public float intensity { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
-        public LightShadows shadows { get; set; }
     }
 
     public static class RenderSettings
@@ -63,9 +60,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value) => colors[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0f;
         public void SetFloat(string name, float value) => floats[name] = value;
-        public int GetInt(string name) => (int)GetFloat(name);
-        public void SetInt(string name, int value) => floats[name] = value;
-        public bool HasProperty(string name) => colors.ContainsKey(name) || floats.ContainsKey(name);
         internal override Object CloneAsset() => new Material(this);
     }
 
@@ -73,8 +67,6 @@ namespace UnityEngine
     {
         Material[] mats = new Material[1];
         bool owned; // the material getter made this renderer's own copy
-        public bool enabled { get; set; } = true;
-        public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { Ensure(); mats[0] = value; owned = false; } }
         public Material material
         {
             get
@@ -85,11 +77,6 @@ namespace UnityEngine
             }
             set { Ensure(); mats[0] = value; owned = true; }
         }
-        public Material[] materials
-        {
-            get { for (int i = 0; i < mats.Length; i++) mats[i] = mats[i] == null ? new Material() : new Material(mats[i]); owned = true; return (Material[])mats.Clone(); }
-            set { mats = (Material[])value.Clone(); owned = true; }
-        }
         void Ensure() { if (mats.Length == 0) mats = new Material[1]; }
         internal override void OnCloned(Component source) { mats = (Material[])mats.Clone(); owned = false; }
     }
@@ -97,20 +84,12 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 
     public class ParticleSystem : Component
     {
-        bool playing = true;
         public float time { get; set; }
-        public bool isPlaying => playing;
-        public MainModule main => new MainModule(this);
-
-        public void Play(bool withChildren = true) => Each(withChildren, p => { if (!p.playing) p.time = 0; p.playing = true; });
-        public void Stop(bool withChildren = true) => Each(withChildren, p => p.playing = false);
-        public void Clear(bool withChildren = true) { }
         public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true) =>
             Each(withChildren, p => p.time = restart ? t : p.time + t);
         void Each(bool withChildren, Action<ParticleSystem> a)
@@ -118,23 +97,11 @@ namespace UnityEngine
             if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) a(p);
             else a(this);
         }
-
-        internal float duration = 5f;
-        internal bool loop = true;
-        public struct MainModule
-        {
-            readonly ParticleSystem ps;
-            internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public float duration { get => ps.duration; set => ps.duration = value; }
-            public bool loop { get => ps.loop; set => ps.loop = value; }
-        }
     }
 
     public class Animator : Behaviour
     {
         Dictionary<string, int> ints = new Dictionary<string, int>();
-        Dictionary<string, float> floats = new Dictionary<string, float>();
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
         List<AnimEvent> events = new List<AnimEvent>();
         List<Timer> timers = new List<Timer>();
         public float speed { get; set; } = 1f;
@@ -155,9 +122,6 @@ namespace UnityEngine
             foreach (var e in events)
                 if (e.parameter == name && e.value == value) timers.Add(new Timer { ev = e, next = e.delay, frame = EngineLoop.FrameCount });
         }
-        public void SetFloat(string name, float value) { if (Playing) floats[name] = value; }
-        public void SetBool(string name, bool value) { if (Playing) bools[name] = value; }
-        public void SetTrigger(string name) { if (Playing) bools[name] = true; }
 
         /// <summary>Stand-in extra: when the int parameter changes to value, method is called on this object
         /// (every script having it) after delay seconds of scaled time, then every repeat seconds (0 = once).</summary>
@@ -165,7 +129,7 @@ namespace UnityEngine
             events.Add(new AnimEvent { parameter = parameter, value = value, method = method, delay = delay, repeat = repeat });
 
         // Disabling an animator (or its object) resets it: parameters back to defaults, pending events dropped.
-        internal void Rebind() { ints.Clear(); floats.Clear(); bools.Clear(); timers.Clear(); }
+        internal void Rebind() { ints.Clear(); timers.Clear(); }
 
         internal static void TickEvents()
         {
@@ -190,8 +154,6 @@ namespace UnityEngine
         {
             var a = (Animator)source;
             ints = new Dictionary<string, int>(a.ints);
-            floats = new Dictionary<string, float>(a.floats);
-            bools = new Dictionary<string, bool>(a.bools);
             events = new List<AnimEvent>(a.events);
         }
     }

@@ -17,7 +17,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = Quaternion.Normalize(value); }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -34,7 +33,6 @@ namespace UnityEngine
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -63,33 +61,11 @@ namespace UnityEngine
             position = point + q * (position - point);
             rotation = q * rotation;
         }
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            var d = worldPosition - position;
-            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
-        }
 
         public Transform parent { get => par; set => SetParent(value, true); }
         public Transform root { get { var t = this; while (t.par != null) t = t.par; return t; } }
-        public int childCount => kids.Count;
-        public Transform GetChild(int index) => kids[index];
         public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
-
-        public Transform Find(string path)
-        {
-            var t = this;
-            foreach (var part in path.Split('/'))
-            {
-                Transform next = null;
-                foreach (var k in t.kids) if (k.go.name == part) { next = k; break; }
-                if (next == null) return null;
-                t = next;
-            }
-            return t;
-        }
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -132,9 +108,7 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta = new Vector2(100f, 100f);
         // Anchors are taken as the parent's centre: the anchored position is the local position.
         public Vector2 anchoredPosition { get => new Vector2(lp.x, lp.y); set => lp = new Vector3(value.x, value.y, lp.z); }
-        public Vector3 anchoredPosition3D { get => lp; set => lp = value; }
     }
 }

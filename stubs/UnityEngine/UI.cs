@@ -15,7 +15,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
         internal override UnityEventBase CloneEvent()
         {
@@ -63,7 +62,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
     public class Selectable : UIBehaviour
