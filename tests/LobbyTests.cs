@@ -54,9 +54,10 @@ public class LobbyTests
     {
         Play.Start("Lobby");
         Play.Do("click AddMoneyButton");
-        for (int i = 0; i < 4; i++) Play.Do("click UpgradeBtn0");
-        // 10 + 4L² for L = 0..3: 10 + 14 + 26 + 46
-        Assert.Equal(10010 - 96, ES3.Load<int>("Money"));
+        for (int i = 0; i < 4; i++) Play.Do("click UpgradeBtn0", "click UpgradeBtn1");
+        // 10 + 4L² and 10 + 8L² for L = 0..3: (10 + 14 + 26 + 46) + (10 + 18 + 42 + 82)
+        Assert.Equal(10010 - 96 - 152, ES3.Load<int>("Money"));
+        Assert.Same(DataManager.instance.armorMaterial[1], Hero.char_Armor.material);
         var shown = Play.Do("show");
         Assert.Contains("upgradeLevelTxt0 = 等级 . 5", shown);
         Assert.Contains("upgradeCostTxt0 = 74", shown);
