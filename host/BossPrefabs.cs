@@ -27,14 +27,6 @@ public static class BossPrefabs
 
     static GameObject Kid(string name, GameObject parent) => B.Obj(name, parent, false);
 
-    // Hit/visual effect an attack switches on; it switches itself off again.
-    static GameObject Fx(GameObject parent, string name = "AttackEffect")
-    {
-        var go = Kid(name, parent);
-        C<DeactiveSoon>(go, "Timer", 1f);
-        return go;
-    }
-
     // Warning marker: SpriteRenderer plus a ReadyEffect child with a SpriteRenderer.
     static T Mark<T>(GameObject go, params object[] kv) where T : Component
     {
@@ -44,14 +36,15 @@ public static class BossPrefabs
         return C<T>(go, [.. kv, "ReadyEffect", ready]);
     }
 
-    // Attack: sphere trigger (+ kinematic body when it must meet static walls), an effect child named fx, then T.
+    // Attack: sphere trigger (+ kinematic body when it must meet static walls), an effect child named fx
+    // (switching itself off 1 s after the attack switches it on), then T.
     static T Atk<T>(GameObject go, float radius, bool body, string fx, params object[] kv) where T : Component
     {
         var col = B.Sphere(go, radius, true);
         if (body) B.Body(go, true);
         var list = new List<object>(kv);
         if (typeof(T).GetField("_col", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) list.AddRange(["_col", col]);
-        if (fx != null) list.AddRange([fx, Fx(go)]);
+        if (fx != null) list.AddRange([fx, B.Fx("AttackEffect", go, 1f)]);
         return C<T>(go, [.. list]);
     }
 
@@ -110,8 +103,8 @@ public static class BossPrefabs
         var pieces = new GameObject[6];
         for (int i = 0; i < pieces.Length; i++)
         {
-            pieces[i] = B.Obj("AttackEffect" + i, quake, new Vector3(0, i + 1, 0), false);
-            C<DeactiveSoon>(pieces[i], "Timer", 1f);
+            pieces[i] = B.Fx("AttackEffect" + i, quake, 1f);
+            pieces[i].transform.localPosition = new Vector3(0, i + 1, 0);
             Atk<QuakeAttack>(pieces[i], 0.5f, false, null);
         }
         Mark<QuakeReady>(quake, "AttackEffect", pieces);
@@ -181,7 +174,9 @@ public static class BossPrefabs
             "ParticlePrefab", particleAttack, "ParticleParent", B.Obj("ParticleParent", slash),
             "ParticleReadyPrefab", particleReady, "ParticleReadyParent", B.Obj("ParticleReadyParent", slash));
         var smash = Tpl("SmashDownReadyPrefab");
-        C<DeactiveSoon>(MarkAtk<SmashReady, SmashDownAttack>(smash, 3f, false, null), "Timer", 1f);
+        var smashAttack = B.Fx("AttackEffect", smash, 1f);
+        Atk<SmashDownAttack>(smashAttack, 3f, false, null);
+        Mark<SmashReady>(smash, "AttackEffect", smashAttack);
         Set(boss, "SlashDownReadyPrefab", slash, "SlashDownParent", B.Obj("SlashDownParent", go),
             "SmashDownReadyPrefab", smash, "SmashDownParent", B.Obj("SmashDownParent", go), "WhirlWindReady", whirl);
         return go;

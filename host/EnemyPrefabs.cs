@@ -1,5 +1,5 @@
-// The 19 enemy prefabs of GameManager.Enemys, in the order of its `monster` enum (= MonsterCSV rows),
-// scenes.md §2.2. Attack and warning children are inactive; the owners switch them on.
+// The 19 enemy prefabs of GameManager.Enemys, in the order of its `monster` enum (= MonsterCSV rows).
+// Attack and warning children are inactive; the owners switch them on.
 using UnityEngine;
 using static GameScene;
 

@@ -1,4 +1,4 @@
-// The "Game" scene built in code (scenes.md §1 Game, §2-§5): arena, player, camera, overlay UI, buffs, effects
+// The "Game" scene built in code: arena, player, camera, overlay UI, buffs, effects
 // and the prefabs GameManager instantiates. Blank placeholders: each object carries only what its scripts use.
 using System;
 using System.Collections.Generic;
@@ -340,14 +340,8 @@ public static class GameScene
         return g;
     }
 
-    // A short-lived effect: inactive, switches itself off `timer` seconds after each enable.
-    internal static GameObject Fx(string n, GameObject p, float timer)
-    {
-        var g = B.Obj(n, p, false);
-        Reg(g);
-        B.Set(g.AddComponent<DeactiveSoon>(), "Timer", timer);
-        return g;
-    }
+    // B.Fx, registered by name for Wire.
+    internal static GameObject Fx(string n, GameObject p, float timer) => Reg(B.Fx(n, p, timer));
 
     // A dynamic body sliding on the ground: no gravity, height and rotation kept (pushes stay horizontal).
     internal static Rigidbody Mover(GameObject g)

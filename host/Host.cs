@@ -14,7 +14,7 @@ public static class Host
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         SceneManager.SceneBuilder = Scenes.Build;
-        if (scene == "Lobby" || scene == "Game" || scene == "Sdk") Scenes.EnsurePersistent();
+        if (scene != "Splash") Scenes.EnsurePersistent(); // the splash makes them itself
         SceneManager.LoadScene(scene);
         EngineLoop.Step();
     }

@@ -22,9 +22,10 @@ public static class LobbyScene
             swords[i] = B.Obj("levelUpSword" + i, weapons[i]);
             B.Add<MeshRenderer>(swords[i]).material.SetColor("_TintColor", Color.white);
             circles[i] = B.Obj("UpgradeCircleEffect" + i, player);
-            prefabs[i] = Effect(B.Prefab("UpgradeEffectPrefab" + i));
+            prefabs[i] = B.Fx("UpgradeEffectPrefab" + i, null, 1f);
+            prefabs[i].IsPrefab = true;
         }
-        var levelUp = Effect(B.Obj("levelUpEffect", player));
+        var levelUp = B.Fx("levelUpEffect", player, 1f);
 
         var canvas = B.Canvas("Canvas");
         var ui = B.Obj("UI", canvas);
@@ -85,13 +86,5 @@ public static class LobbyScene
             else if (i == 4) ai.IsSit = true;
             else ai.IsLean = true;
         }
-    }
-
-    // A one-shot effect: inactive, switched off again 1 s after each enable.
-    static GameObject Effect(GameObject go)
-    {
-        B.Set(B.Add<DeactiveSoon>(go), "Timer", 1f);
-        go.SetActive(false);
-        return go;
     }
 }

@@ -9,8 +9,7 @@ public static class SplashScene
         var canvas = B.Canvas("Canvas");
         B.Add<MibeRiaSplash>(B.Img("Splash", canvas).gameObject);
         B.Add<AsyncSceneTransfer>(B.Obj("SceneTransfer")).sceneName = "Lobby";
-        DataManagerObj();
-        ManagersObj();
+        Scenes.EnsurePersistent();
     }
 
     // Persistent objects are filled while inactive, then switched on, so their Awake sees the fields

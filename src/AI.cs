@@ -124,7 +124,6 @@ public class AI : ObjectStatus
         }
         // Speed keeps (1 - Friction) per frame, so a push v slides about v / (60 * Friction): 2 units here.
         Vector3 back = (transform.position - Player.transform.position).normalized * (120f * Friction);
-        back.y = 0f;
         Speed = back;
         BackMove();
     }

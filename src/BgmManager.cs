@@ -2,8 +2,9 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Persistent background music: Play(0) lobby, Play(1) game, Play(2) boss; fades run in real time
-/// so a paused game (timeScale 0) or DOTween.Clear between scenes does not stop them.
+/// Persistent background music (kept by the DonDestroyObj beside it): Play(0) lobby, Play(1) game,
+/// Play(2) boss; fades run in real time so a paused game (timeScale 0) or DOTween.Clear between
+/// scenes does not stop them.
 /// </summary>
 public class BgmManager : MonoBehaviour
 {
@@ -21,7 +22,6 @@ public class BgmManager : MonoBehaviour
             return;
         }
         instance = this;
-        DontDestroyOnLoad(transform.root.gameObject);
         _audio = gameObject.AddComponent<AudioSource>();
     }
 

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Persistent sound effects, played by SFX index: Play((int)SoundManager.SFX.UpgradeBtn).
+/// Persistent sound effects (kept by the DonDestroyObj beside it), played by SFX index:
+/// Play((int)SoundManager.SFX.UpgradeBtn).
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
@@ -19,7 +20,6 @@ public class SoundManager : MonoBehaviour
             return;
         }
         instance = this;
-        DontDestroyOnLoad(transform.root.gameObject);
         _audio = gameObject.AddComponent<AudioSource>();
     }
 

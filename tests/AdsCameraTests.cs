@@ -12,13 +12,12 @@ public class AdsCameraTests
 {
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     static GameManager Gm => GameManager.instance;
-    static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
 
     // What the native SDK does with a result (written flag*10+code, e.g. 10017 = video, reward earned):
     // calls the listener proxy it was given, by name.
     static void Native(params int[] codes)
     {
-        var bridge = Field<AndroidJavaObject>(ZaldetroForAndroid.getInstance(), "javaObject");
+        var bridge = Play.Field<AndroidJavaObject>(ZaldetroForAndroid.getInstance(), "javaObject");
         var listener = bridge.proxies.Last(p => p.javaInterface == "com.zaldetro.common.AndroidListener");
         foreach (var code in codes)
             listener.GetType().GetMethod("onCallbackAdToUnity", Any).Invoke(listener, new object[] { code / 10, code % 10, "" });
@@ -33,12 +32,7 @@ public class AdsCameraTests
         return log.ToString();
     }
 
-    static string StartGame()
-    {
-        var dir = Play.Start("Lobby");
-        ES3.Save("TutoCount", 3);
-        return Play.Start("Game", dir);
-    }
+    static string StartGame() => Play.StartGame(("TutoCount", 3));
 
     // Waits out the cut scene and the ready/go intro.
     static void UntilFight()
@@ -72,7 +66,7 @@ public class AdsCameraTests
             (AdsManager.Reward.Revive, new[] { "reviveOKBtn", "reviveNoBtn" }) };
         foreach (var (reward, names) in groups)
         {
-            var buttons = names.SelectMany(n => Gm.GetType().GetField(n, Any).GetValue(Gm) switch
+            var buttons = names.SelectMany(n => Play.Field<object>(Gm, n) switch
             {
                 GameObject[] gos => gos.Select(g => g.GetComponent<Button>()),
                 GameObject go => new[] { go.GetComponent<Button>() },

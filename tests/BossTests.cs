@@ -10,10 +10,7 @@ public class BossTests
     // A run started from saved data (first Play.Start writes the defaults), start pressed, tutorial closed.
     static void Fight(int stage = 0, int hpLevel = 200)
     {
-        var dir = Play.Start("Lobby");
-        ES3.Save<int>("StageIndex", stage);
-        ES3.Save<int>("HPLevel", hpLevel);
-        Play.Start("Game", dir);
+        Play.StartGame(("StageIndex", stage), ("HPLevel", hpLevel));
         Play.Do("click buffButton1", "wait 8", "click tutorialPanel", "wait 0.5");
     }
 

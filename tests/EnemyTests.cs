@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 11-12: enemies of each family and the obstacles fight the hero in the Game scene.</summary>
+/// <summary>Enemies of each family and the obstacles fight the hero in the Game scene.</summary>
 public class EnemyTests
 {
     static GameManager GM => GameManager.instance;
@@ -14,11 +14,7 @@ public class EnemyTests
     {
         for (int seed = 1; seed < 20; seed++)
         {
-            var dir = Play.Start("Lobby");
-            ES3.Save("StageIndex", stage);
-            ES3.Save("TutoCount", 3);
-            ES3.Save("HPLevel", 40);
-            Play.Start("Game", dir);
+            Play.StartGame(("StageIndex", stage), ("TutoCount", 3), ("HPLevel", 40));
             Random.InitState(seed);
             Play.Do("click buffButton1", "wait 8");
             var ai = GM.EnemyList.Select(e => e.GetComponent<AI>()).FirstOrDefault(a => a.name.StartsWith(kind));

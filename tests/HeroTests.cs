@@ -7,8 +7,6 @@ public class HeroTests
 {
     static PlayerMove Hero => PlayerMove.instance;
     static GameManager GM => GameManager.instance;
-    static object Field(object o, string name) =>
-        o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
     // What the buff wheel grants (GetBuff is private).
     static void Buff(int n) => typeof(GameManager).GetMethod("GetBuff", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(GM, new object[] { n });
 
@@ -43,11 +41,7 @@ public class HeroTests
     [Fact]
     public void StatsFollowTheLobbyLevelsAndTheFirstBuffsSurviveTheStart()
     {
-        var dir = Play.Start("Lobby");
-        ES3.Save<int>("AttackLevel", 2);
-        ES3.Save<int>("HPLevel", 1);
-        ES3.Save<int>("SPLevel", 5);
-        Play.Start("Game", dir);
+        Play.StartGame(("AttackLevel", 2), ("HPLevel", 1), ("SPLevel", 5));
         Assert.Equal(30f, Hero.Damage);
         Assert.Equal(150f, Hero.MaxHP);
         Assert.Equal(2.6f, Hero.AttackTime, 3);
@@ -121,7 +115,7 @@ public class HeroTests
         Buff(5);
         Hero.CurHP = 1f;
         Assert.True(WaitFor(() => Hero.isDead, 20f));
-        Assert.True(((GameObject)Field(GM, "revivePanel")).activeSelf);
+        Assert.True(Play.Field<GameObject>(GM, "revivePanel").activeSelf);
         Assert.Equal(0f, Time.timeScale);
         Play.Do("click reviveOKBtn", "wait 0.25");
         Assert.False(Hero.isDead);
@@ -131,7 +125,7 @@ public class HeroTests
 
         Hero.CurHP = 1f;
         Assert.True(WaitFor(() => Hero.isDead, 20f));
-        Assert.False(((GameObject)Field(GM, "revivePanel")).activeSelf);
+        Assert.False(Play.Field<GameObject>(GM, "revivePanel").activeSelf);
         Assert.Equal(3, Hero.GetComponentInChildren<Animator>().GetInteger("animation"));
         Assert.False(GM.buffSword[0].activeSelf);
         Assert.False(GM.dragonEffect[0].activeSelf);
@@ -170,8 +164,8 @@ public class HeroTests
         Assert.Equal(1.25f, Hero.Sword.transform.localScale.x, 3);
         var blade = GM.buffSword[0].GetComponentInChildren<CTRWeapon>();
         var missiles = GM.dragonEffect[0].GetComponent<draonEffect>().missilePrefab;
-        var spark = (GameObject)Field(GM.electricEffect.GetComponent<ElectricBuff>(), "HitEffect");
-        var bladeHit = (GameObject)Field(blade, "HitEffect");
+        var spark = Play.Field<GameObject>(GM.electricEffect.GetComponent<ElectricBuff>(), "HitEffect");
+        var bladeHit = Play.Field<GameObject>(blade, "HitEffect");
         bool bladeStruck = false;
         Chase(() => { bladeStruck |= bladeHit.activeSelf && bladeHit.transform.parent == null; return false; }, 4f);
         Assert.Equal(Hero.transform.position, GM.buffSword[0].transform.position);

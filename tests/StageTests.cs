@@ -1,26 +1,20 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// GameManager's stage flow, start panel to lobby (jobs 7, 8, 9, 13, 15, 16).
+// GameManager's stage flow, start panel to lobby: waves, keys and portal, boxes, win/lose panels, revive, tutorial.
 public class StageTests
 {
     static GameManager GM => GameManager.instance;
     static PlayerMove P => PlayerMove.instance;
-    static T F<T>(string n) => (T)typeof(GameManager).GetField(n, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(GM);
     static int Money => ES3.Load<int>("Money");
     static void InLobby(int money) => Assert.Equal(("Lobby", money), (SceneManager.GetActiveScene().name, Money));
     static void Has(string shown, params string[] lines) { foreach (var l in lines) Assert.Contains(l, shown); }
 
     static void StartAt(int stage, int tuto = 3, int hp = 0, int atk = 0)
-    {
-        var dir = Play.Start("Lobby");
-        ES3.Save("StageIndex", stage); ES3.Save("TutoCount", tuto); ES3.Save("HPLevel", hp); ES3.Save("AttackLevel", atk);
-        Play.Start("Game", dir);
-    }
+        => Play.StartGame(("StageIndex", stage), ("TutoCount", tuto), ("HPLevel", hp), ("AttackLevel", atk));
 
     // Enemies die and the hero is hit as weapons do it. Fight checks the first wave against the stage's pool.
     static void Kill() { foreach (var e in GM.EnemyList.ToList()) e.GetComponent<AI>().EnemyGetDamage(1e6f); }
@@ -45,7 +39,7 @@ public class StageTests
     // The wheel stops at 360·5 + 90·rand + rot, rot in -45..44; buffIndex[rand] must have been granted.
     static void Granted(float[] before)
     {
-        int b = F<int[]>("buffIndex")[(int)((F<GameObject>("BuffCircle").transform.eulerAngles.z + 45.5f) / 90f) % 4];
+        int b = Play.Field<int[]>(GM, "buffIndex")[(int)((Play.Field<GameObject>(GM, "BuffCircle").transform.eulerAngles.z + 45.5f) / 90f) % 4];
         Assert.True(Buffs()[b] > before[b], "buff " + b);
     }
 
@@ -56,10 +50,10 @@ public class StageTests
         var shown = Play.Do("wait 2.5", "show");
         Has(shown, "StageTxt = 关卡 3", "StagenumTxt = 3-1", "stage_txt = 3-1", "lv_txt = 4", "keyTxt = X   1", "buffButton0 (interactable)");
         Assert.DoesNotContain("buffButton2", shown);
-        Assert.Equal(0.25f, F<Image>("StageLine").fillAmount, 3);
-        var b = F<int[]>("buffIndex");
+        Assert.Equal(0.25f, Play.Field<Image>(GM, "StageLine").fillAmount, 3);
+        var b = Play.Field<int[]>(GM, "buffIndex");
         Assert.Equal(4, b.Distinct().Count());
-        for (int i = 0; i < 4; i++) Assert.Same(F<Sprite[]>("buffSprite")[b[i]], F<Image[]>("buffImage")[i].sprite);
+        for (int i = 0; i < 4; i++) Assert.Same(Play.Field<Sprite[]>(GM, "buffSprite")[b[i]], Play.Field<Image[]>(GM, "buffImage")[i].sprite);
         Has(Play.Do("click GoBacktoLobby", "show"), "GoBacktoLobby (locked)", "buffButton1 (locked)");
         Play.Do("wait 1.5");
         InLobby(10);
@@ -79,7 +73,7 @@ public class StageTests
         // No key, no video off Android: the video button stays hidden; its tap would spin at once.
         Assert.Equal("no active button: buffButton2", Play.Do("wait 4", "click buffButton2"));
         before = Buffs();
-        F<GameObject[]>("buffButton")[2].GetComponent<Button>().onClick.Invoke();
+        Play.Field<GameObject[]>(GM, "buffButton")[2].GetComponent<Button>().onClick.Invoke();
         Play.Do("wait 2.1");
         Granted(before);
         Assert.Equal(0, GM.keyCount);
@@ -121,16 +115,16 @@ public class StageTests
             Assert.Equal(5 + n, GM.EnemyList.Count);
             Kill();
             Play.Do("wait 1.5");
-            Assert.Equal(n == 2, F<GameObject>("BossWarning").activeSelf);
+            Assert.Equal(n == 2, Play.Field<GameObject>(GM, "BossWarning").activeSelf);
             Has(Play.Do("wait 4", "show"), "StagenumTxt = 1-" + (n + 2), "buffButton1 (interactable)");
             Assert.Equal(10 + 10 * (5 * (n + 1) + n * (n + 1) / 2), Money);
             if (n < 2) Play.Do("click buffButton1", "wait 4.5");
         }
-        Assert.True(GM.IsBoss && F<GameObject>("BossImage").activeSelf);
+        Assert.True(GM.IsBoss && Play.Field<GameObject>(GM, "BossImage").activeSelf);
         Play.Do("click buffButton1", "wait 4.5");
         Assert.StartsWith("BossArcher", Object.FindObjectOfType<BossMove>().name);
         Assert.Equal(-10f, P.transform.position.z, 2);
-        Assert.Equal(1f, F<Image>("StageLine").fillAmount, 3);
+        Assert.Equal(1f, Play.Field<Image>(GM, "StageLine").fillAmount, 3);
     }
 
     [Fact]
@@ -142,7 +136,7 @@ public class StageTests
         int run = 13 * 18 + 300; // 18 kills at StageIndex + 10, then the boss's StageIndex × 100
         int money = Money, all;
         Assert.Equal(10 + 13 * 18 + run, money);
-        var box = F<int[]>("boxMoney");
+        var box = Play.Field<int[]>(GM, "boxMoney");
         Play.Do("wait 2.5");
         Assert.Equal(new[] { 180, 36, 21, 18, 15, 12, 9, 6, 3 }.Select(s => s * run / 100).OrderBy(x => x), box.OrderBy(x => x));
         Play.Do("click boxButton0", "click boxButton4", "click boxButton8", "click boxButton2", "wait 0.5");
@@ -150,7 +144,7 @@ public class StageTests
         Play.Do("click boxOpenAdBtn", "wait 0.5");
         Assert.Equal(all = money + box.Sum(), Money);
         Has(Play.Do("wait 5", "show"), "moneyTxt = " + run + "\n", "moenyMoreTxt = " + run * 3);
-        Assert.All(F<Image[]>("Stars"), s => Assert.Equal(1f, s.color.a));
+        Assert.All(Play.Field<Image[]>(GM, "Stars"), s => Assert.Equal(1f, s.color.a));
         Play.Do("click WinNextADBtn", "wait 1.5");
         InLobby(all + 2 * run);
     }
@@ -161,7 +155,7 @@ public class StageTests
         StartAt(0);
         KillBoss(Archers);
         int money = Money;
-        var box = F<int[]>("boxMoney");
+        var box = Play.Field<int[]>(GM, "boxMoney");
         Play.Do("wait 2.5", "click boxButton1", "click boxButton2", "click boxButton3", "wait 0.5", "click boxOpenBtn");
         Has(Play.Do("wait 3", "show"), "moneyTxt = 180\n");
         Play.Do("click WinNextBtn", "wait 1.5");

@@ -17,7 +17,6 @@ public static class ES3
     {
         var data = Read();
         data[key] = JsonSerializer.Serialize(value);
-        Directory.CreateDirectory(Application.persistentDataPath);
         File.WriteAllText(FilePath, JsonSerializer.Serialize(data));
     }
 

@@ -23,24 +23,27 @@ namespace UnityEngine
             foreach (var b in World.behaviours.ToArray())
                 if (b.running && !b.started && !b.destroyed) { b.started = true; Messages.Send(b, Msg.Start); }
 
+            // One snapshot for the frame's phases: behaviours added later have not started, so Each skips them anyway.
+            var all = World.behaviours.ToArray();
+
             Time.fixedAccum += Time.deltaTime;
             for (int n = 0; Time.fixedAccum >= Time.fixedDeltaTime - 1e-6 && Time.fixedDeltaTime > 0; n++)
             {
                 Time.fixedAccum -= Time.fixedDeltaTime;
                 if (n >= 10) { Time.fixedAccum = 0; break; }
                 Time.inFixed = true;
-                Each(Msg.FixedUpdate);
+                Each(all, Msg.FixedUpdate);
                 Physics.Simulate(Time.fixedDeltaTime);
                 Tick(Coroutine.Phase.Fixed);
                 Time.inFixed = false;
             }
 
-            Each(Msg.Update);
+            Each(all, Msg.Update);
             Tick(Coroutine.Phase.Update);
             try { DG.Tweening.DOTween.Update(Time.deltaTime, Time.unscaledDeltaTime); }
             catch (Exception e) { Messages.Report(null, "DOTween.Update", e); }
             Animator.TickEvents();
-            Each(Msg.LateUpdate);
+            Each(all, Msg.LateUpdate);
             Tick(Coroutine.Phase.EndOfFrame);
             World.FlushDestroys();
         }
@@ -66,10 +69,10 @@ namespace UnityEngine
             FrameCount = 0;
         }
 
-        static void Each(Msg msg)
+        static void Each(MonoBehaviour[] all, Msg msg)
         {
-            foreach (var b in World.behaviours.ToArray())
-                if (b.running && b.started && !b.destroyed && Messages.Has(b, msg)) Messages.Send(b, msg);
+            foreach (var b in all)
+                if (b.running && b.started && !b.destroyed) Messages.Send(b, msg);
         }
 
         static void Tick(Coroutine.Phase phase)
@@ -158,7 +161,7 @@ namespace UnityEngine
                 go.tr.Link(null);
                 foreach (var g in tree)
                     foreach (var c in g.comps.ToArray())
-                        if (c is MonoBehaviour b && b.running) { b.running = false; b.StopAllCoroutines(); Messages.Send(b, Msg.OnDisable); }
+                        if (c is MonoBehaviour b && b.running) { b.running = false; Messages.Send(b, Msg.OnDisable); }
                 foreach (var g in tree)
                 {
                     foreach (var c in g.comps.ToArray())
@@ -342,9 +345,8 @@ namespace UnityEngine
             if (type.IsValueType || depth > 8) return v;
             var clone = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
                 ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
-            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Serial(f.FieldType)) f.SetValue(clone, Remap(f.GetValue(v), map, depth + 1));
+            foreach (var f in Fields(type))
+                if (Serial(f.FieldType)) f.SetValue(clone, Remap(f.GetValue(v), map, depth + 1));
             return clone;
         }
     }

@@ -122,29 +122,30 @@ namespace UnityEngine
     internal static class Messages
     {
         static readonly string[] names = Enum.GetNames(typeof(Msg));
-        static readonly Dictionary<Type, MethodInfo[]> table = new Dictionary<Type, MethodInfo[]>();
-        static readonly Dictionary<(Type, string), MethodInfo> byName = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<Type, Handler[]> table = new Dictionary<Type, Handler[]>();
+        static readonly Dictionary<(Type, string), Handler> byName = new Dictionary<(Type, string), Handler>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static MethodInfo Find(Type type, string name)
+        // A found message method and whether it takes the one argument (cached, not asked on every call).
+        internal sealed record Handler(MethodInfo method, bool takesArg);
+
+        internal static Handler Find(Type type, string name)
         {
             if (byName.TryGetValue((type, name), out var found)) return found;
             for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 foreach (var m in t.GetMethods(Flags))
-                    if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition) { found = m; break; }
+                    if (m.Name == name && m.GetParameters().Length is int n && n <= 1 && !m.IsGenericMethodDefinition) { found = new Handler(m, n == 1); break; }
                 if (found != null) break;
             }
             return byName[(type, name)] = found;
         }
 
-        internal static bool Has(MonoBehaviour b, Msg msg) => Get(b.GetType())[(int)msg] != null;
-
-        static MethodInfo[] Get(Type t)
+        static Handler[] Get(Type t)
         {
             if (!table.TryGetValue(t, out var arr))
             {
-                arr = new MethodInfo[names.Length];
+                arr = new Handler[names.Length];
                 for (int i = 0; i < names.Length; i++) arr[i] = Find(t, names[i]);
                 table[t] = arr;
             }
@@ -153,19 +154,19 @@ namespace UnityEngine
 
         internal static void Send(MonoBehaviour b, Msg msg, object arg = null)
         {
-            var m = Get(b.GetType())[(int)msg];
-            if (m != null) Invoke(b, m, arg);
+            var h = Get(b.GetType())[(int)msg];
+            if (h != null) Invoke(b, h, arg);
         }
 
-        internal static void Invoke(MonoBehaviour b, MethodInfo m, object arg)
+        internal static void Invoke(MonoBehaviour b, Handler h, object arg)
         {
             try
             {
-                var args = m.GetParameters().Length == 1 ? new[] { arg } : null;
-                var result = m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
+                var args = h.takesArg ? new[] { arg } : null;
+                var result = h.method.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
                 if (result is IEnumerator e && !b.destroyed && b.go.activeInHierarchy) b.StartCoroutine(e);
             }
-            catch (Exception e) { Report(b, m.Name, e); }
+            catch (Exception e) { Report(b, h.method.Name, e); }
         }
 
         // SendMessage style: every script on the object with a method of that name (disabled ones too).
@@ -173,7 +174,7 @@ namespace UnityEngine
         {
             int n = 0;
             foreach (var c in go.comps.ToArray())
-                if (c is MonoBehaviour b && !b.destroyed && Find(b.GetType(), method) is MethodInfo m) { Invoke(b, m, arg); n++; }
+                if (c is MonoBehaviour b && !b.destroyed && Find(b.GetType(), method) is Handler h) { Invoke(b, h, arg); n++; }
             return n;
         }
 
@@ -204,7 +205,7 @@ namespace UnityEngine
                 if (!live) b.StopAllCoroutines();
                 Messages.Send(b, Msg.OnDisable);
             }
-            if (!live && !b.destroyed && !b.go.activeInHierarchy) b.StopAllCoroutines();
+            else if (!live && !b.destroyed && !b.go.activeInHierarchy) b.StopAllCoroutines();
         }
 
         internal static void RefreshTree(GameObject root)

@@ -78,7 +78,7 @@ namespace UnityEngine
             set { Ensure(); mats[0] = value; owned = true; }
         }
         void Ensure() { if (mats.Length == 0) mats = new Material[1]; }
-        internal override void OnCloned(Component source) { mats = (Material[])mats.Clone(); owned = false; }
+        internal override void OnCloned(Component source) => owned = false; // mats: Instantiate already copied the array
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }

@@ -2,16 +2,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The three slips mended in the first commit's scripts.</summary>
-public class MendTests
+/// <summary>Enemy endurance and attack damage as spawning and firing set them.</summary>
+public class SpawnStatsTests
 {
-    static string StartAtStage(int stage)
-    {
-        var dir = Play.Start("Lobby");
-        ES3.Save("StageIndex", stage);
-        ES3.Save("TutoCount", 3);
-        return Play.Start("Game", dir);
-    }
+    static string StartAtStage(int stage) => Play.StartGame(("StageIndex", stage), ("TutoCount", 3));
 
     [Fact]
     public void EnemiesOfANewSaveHaveAFiniteEndurance()
