@@ -6,30 +6,9 @@ using UnityEngine;
 /// Play(2) boss; fades run in real time so a paused game (timeScale 0) or DOTween.Clear between
 /// scenes does not stop them.
 /// </summary>
-public class BgmManager : MonoBehaviour
+public class BgmManager : AudioPlayer<BgmManager>
 {
-    public static BgmManager instance;
-    public AudioClip[] clips = new AudioClip[0];
     const float FadeTime = 1f;
-    AudioSource _audio;
-
-    void Awake()
-    {
-        // A second copy (e.g. the managers root built again) removes itself.
-        if (instance != null && instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        instance = this;
-        _audio = gameObject.AddComponent<AudioSource>();
-    }
-
-    public void Play(int index)
-    {
-        _audio.clip = index < clips.Length ? clips[index] : null;
-        _audio.Play();
-    }
 
     public void FadeInMusic()
     {
