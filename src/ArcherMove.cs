@@ -37,6 +37,8 @@ public class ArcherMove : AI
         BulletTimerTemp = 0;
         _color = Color.white;
         _color.a = 0.2f;
+        // Death switched the collider off.
+        GetComponent<Collider>().enabled = true;
         if (Level != FireState.Dummy)
         {
             status = Status.Chase;

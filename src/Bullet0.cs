@@ -38,6 +38,8 @@ public class Bullet0 : BulletStatus
             // Detached so the effect outlives the bullet being switched off.
             AttackEffect.transform.SetParent(null);
             AttackEffect.SetActive(true);
+            // Switching off stops BulletDeactive, so the list entry goes here.
+            GameManager.instance.BulletList.Remove(gameObject);
             gameObject.SetActive(false);
         }
     }

@@ -51,6 +51,7 @@ public class Bullet1 : BulletStatus
         {
             AttackEffect.transform.SetParent(null);
             AttackEffect.SetActive(true);
+            GameManager.instance.BulletList.Remove(gameObject);
             gameObject.SetActive(false);
         }
     }

@@ -29,14 +29,20 @@ public class CrossBowArrow : MonoBehaviour
 
   void OnTriggerEnter(Collider other)
   {
+    // Resting in the bow, the arrow hits nothing.
+    if (!IsFly)
+      return;
     if (other.CompareTag("Wall"))
     {
+      // The effect stays detached after its first hit, so it is placed at each hit.
+      hitEffect.transform.position = transform.position;
       hitEffect.transform.SetParent(null);
       hitEffect.SetActive(true);
       _crossbow.ArrowBack();
     }
     else if (other.CompareTag("Player"))
     {
+      hitEffect.transform.position = transform.position;
       hitEffect.transform.SetParent(null);
       hitEffect.SetActive(true);
       PlayerMove.instance.PlayerGetDamage(damage, gameObject);

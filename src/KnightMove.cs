@@ -71,6 +71,8 @@ public class KnightMove : AI
         // Moving makes the next Update start ChaseCor.
         status = Status.Moving;//최초 FSM
         GetComponent<Collider>().enabled = true;
+        // A death mid-charge left IsAttackReady set.
+        IsAttackReady = false;
     }
     enum Status { Idle, Moving, Chase, Runaway, Dead }
     Status status;

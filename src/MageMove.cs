@@ -106,6 +106,9 @@ public class MageMove : AI {
         BulletTimerTemp = 0;
         _color = Color.white;
         _color.a = 0.2f;
+        // Death switched the collider off, and a death mid-charge left IsAttackReady set.
+        GetComponent<Collider>().enabled = true;
+        IsAttackReady = false;
 
         // Dummy stays Idle and never starts ChaseCor, so it neither moves nor attacks on its own.
         if(Level != AttackState.Dummy)
@@ -355,10 +358,10 @@ public class MageMove : AI {
                                         RangePrefabs[i].transform.position = Player.transform.position + Random.Range(-5, 5) * Vector3.right + Random.Range(-5, 5) * Vector3.forward;
                                         RangePrefabs[i].SetActive(true);
                                     }
-                                    // Unlike Straight, this subtracts a fixed 0.6 whatever the
-                                    // number of prefabs, and each warning is randomly placed
-                                    // around the player's current position.
-                                    AttackCooltimeTemp = AttackCoolTime - 0.6f;
+                                    // As in Straight, one 0.2-second wait passes per prefab; each
+                                    // warning is randomly placed around the player's current
+                                    // position.
+                                    AttackCooltimeTemp = AttackCoolTime - 0.2f * RangePrefabs.Length;
                                     break;
                                 }
                             case AttackState.Remain:

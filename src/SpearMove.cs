@@ -71,6 +71,8 @@ public class SpearMove : AI {
         BulletTimerTemp = 0;
         _color = Color.white;
         _color.a = 0.2f;
+        // Death switched the collider off.
+        GetComponent<Collider>().enabled = true;
 
         status = Status.Moving;
     }
@@ -121,8 +123,8 @@ public class SpearMove : AI {
         Speed *= (1 - Friction);
 
         // A lunge ends when friction has slowed it to speed 1 or below. The body then turns
-        // kinematic again.
-        if(IsAttack && Speed.magnitude <= 1)
+        // kinematic again. Its effect marks the lunge, as a hit on the player clears IsAttack.
+        if(AttackEffect.activeSelf && Speed.magnitude <= 1)
         {
             IsAttack = false;
             AttackEffect.SetActive(false);

@@ -69,6 +69,36 @@ public class EnemyTests
         Assert.False(ai.gameObject.activeSelf);
     }
 
+    // A pool hands a dead enemy out again: it comes back hittable and not mid-charge.
+    [Theory]
+    [InlineData(0, "Archer")]
+    [InlineData(1, "Mage")]
+    [InlineData(2, "Knight")]
+    [InlineData(3, "Spear")]
+    public void AnEnemyKilledMidChargeComesBackWholeWhenEnabledAgain(int stage, string family)
+    {
+        var ai = Begin(stage, family);
+        for (int i = 0; i < 300 && !ai.IsAttackReady; i++) Play.Do("wait 0.1");
+        Assert.True(ai.IsAttackReady);
+        ai.EnemyGetDamage(ai.MaxHP);
+        Play.Do("wait 1.1");
+        Assert.False(ai.gameObject.activeSelf);
+        ai.gameObject.SetActive(true);
+        Assert.True(ai.GetComponent<Collider>().enabled);
+        Assert.False(ai.IsAttackReady);
+    }
+
+    [Fact]
+    public void ASpearSettlesAfterALungeThatHitTheHero()
+    {
+        var ai = Begin(3, "SpearSmall");
+        float hp = Hero.CurHP;
+        for (int i = 0; i < 600 && Hero.CurHP == hp; i++) Play.Do("wait 0.05");
+        Assert.True(Hero.CurHP < hp);
+        Play.Do("wait 0.9");
+        Assert.True(ai._rb.isKinematic);
+    }
+
     [Fact]
     public void KillsPayMoneyDropKeysRingTheDeathEffectsAndWinTheStage()
     {
@@ -157,8 +187,18 @@ public class EnemyTests
         Assert.Equal(bow.transform, arrow.transform.parent);
         Assert.True(arrow.hitEffect.activeSelf);
         float hp = Hero.CurHP;
-        Hero.transform.position = bow.transform.position + bow.transform.forward * 6f + Vector3.up * 3f;
+        var spot = bow.transform.position + bow.transform.forward * 6f + Vector3.up * 3f;
+        Hero.transform.position = spot;
         Play.Do("wait 2.5");
         Assert.Equal(hp - 70f, Hero.CurHP);
+        // The hit shows where the arrow struck the hero, not at its first wall.
+        Assert.True(Vector3.Distance(spot, arrow.hitEffect.transform.position) < 3f);
+        // Resting in the bow, the arrow is harmless.
+        for (int i = 0; i < 50 && arrow.IsFly; i++) Play.Do("wait 0.05");
+        bow.StopAllCoroutines();
+        hp = Hero.CurHP;
+        Hero.transform.position = arrow.transform.position;
+        Play.Do("wait 0.5");
+        Assert.Equal(hp, Hero.CurHP);
     }
 }

@@ -45,4 +45,20 @@ public class SpawnStatsTests
             Assert.Equal(damage, effect.Damage);
         }
     }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(3)]
+    public void ABulletThatHitsTheHeroLeavesTheBulletList(int kind)
+    {
+        StartAtStage(0);
+        Play.Do("click buffButton1", "wait 8");
+        var bullet = GameManager.instance.BulletMake(kind);
+        bullet.transform.position = PlayerMove.instance.transform.position + Vector3.right * 3f;
+        bullet.GetComponent<BulletStatus>().Dir = Vector3.left;
+        bullet.SetActive(true);
+        Play.Do("wait 0.5");
+        Assert.False(bullet.activeSelf);
+        Assert.DoesNotContain(bullet, GameManager.instance.BulletList);
+    }
 }
