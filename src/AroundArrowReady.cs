@@ -23,10 +23,11 @@ public class AroundArrowReady : MonoBehaviour
         // The marker starts with zero Y scale and the tween below grows it to full scale over
         // AttackReadyTimer.
         ReadyEffect.transform.localScale = Vector3.right + Vector3.forward;
-        AttackEffect.GetComponent<AroundArrowAttack>().damage = Damage;
     }
     void OnEnable()
     {
+        // The boss sets Damage after Instantiate, which may come after Awake.
+        AttackEffect.GetComponent<AroundArrowAttack>().damage = Damage;
 
         // These objects are reused, so OnEnable restores the colours that the previous shot set to
         // clear.
@@ -34,6 +35,11 @@ public class AroundArrowReady : MonoBehaviour
         ReadyEffect.GetComponent<SpriteRenderer>().color = ori_color1;
         ReadyEffect.transform.localScale = Vector3.right + Vector3.forward;
         StartCoroutine(AttackReadyCor());
+    }
+    void OnDisable()
+    {
+        // A marker switched off before its timer ends fires nothing.
+        ReadyEffect.transform.DOKill();
     }
     IEnumerator AttackReadyCor()
     {

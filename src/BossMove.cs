@@ -116,6 +116,8 @@ public class BossMove : MonoBehaviour
         GetComponent<Collider>().enabled = false;
         StopAllCoroutines();
         Speed = Vector3.zero;
+        // FixedUpdate stops with the script, so the body is halted here.
+        _rb.velocity = Vector3.zero;
         enabled = false;
         _ani.SetInteger("animation", 4);
         Player.GetComponent<PlayerMove>().StopAllCoroutines();

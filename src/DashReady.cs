@@ -38,6 +38,11 @@ public class DashReady : MonoBehaviour
         ReadyEffect.transform.localScale = Vector3.right + Vector3.forward;
         StartCoroutine(AttackReadyCor());
     }
+    private void OnDisable()
+    {
+        // A warning switched off before its timer ends starts no dash.
+        ReadyEffect.transform.DOKill();
+    }
 
     IEnumerator AttackReadyCor()
     {

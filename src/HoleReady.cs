@@ -27,8 +27,8 @@ public class HoleReady : MonoBehaviour
         ori_color = GetComponent<SpriteRenderer>().color;
         ori_color1 = ReadyEffect.GetComponent<SpriteRenderer>().color;
         ReadyEffect.transform.localScale = Vector3.zero;
-        // Copied in Awake, before the boss assigns Damage in SkillInitCor, so the hole keeps the
-        // value this object held at that time.
+        // This warning is saved inactive and first switched on by the boss's BlackHoleCor, so
+        // Awake runs after SkillInitCor has assigned Damage.
         AttackEffect.GetComponent<HoleAttack>().Damage = Damage;
     }
     private void OnEnable()

@@ -25,11 +25,11 @@ public class MeteorSmallReady : MonoBehaviour
         ori_color = GetComponent<SpriteRenderer>().color;
         ori_color1 = ReadyEffect.GetComponent<SpriteRenderer>().color;
         ReadyEffect.transform.localScale = Vector3.zero;
-        // Damage is read in Awake, so it has to be set before the object first wakes.
-        AttackEffect.GetComponent<MeteorSmallAttack>().Damage = Damage;
     }
     private void OnEnable()
     {
+        // The boss sets Damage after Instantiate, which may come after Awake.
+        AttackEffect.GetComponent<MeteorSmallAttack>().Damage = Damage;
         transform.SetParent(null);
         // The meteor is detached before it moves so its flight does not follow this marker.
         AttackEffect.transform.SetParent(null);

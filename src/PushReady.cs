@@ -5,10 +5,6 @@ using UnityEngine;
 
 public class PushReady : MonoBehaviour
 {
-    /// <summary>
-    /// The attack effects receive this value in Awake only, so later changes to Damage never reach
-    /// them.
-    /// </summary>
     [SerializeField] GameObject AttackEffect;
     [SerializeField] GameObject subAttackEffect;
     public float AttackReadyTimer;
@@ -25,20 +21,24 @@ public class PushReady : MonoBehaviour
         ori_color1=ReadyEffect.GetComponent<SpriteRenderer>().color;
         // Scale (1,0,1) leaves the marker flat on Y; the DOScale to 1 then grows only the Y axis.
         ReadyEffect.transform.localScale=Vector3.right+Vector3.forward;
-        // Copied once at Awake; the attack components keep the value they had then.
-        AttackEffect.GetComponent<PushAttack>().Damage=Damage;
         AttackEffect.GetComponent<PushAttack>().Parent=gameObject;
-        subAttackEffect.GetComponent<PushSubAttack>().Damage=Damage;
     }
     /// <summary>
     /// Each activation restores colour and scale, so a pooled object replays the warning from the
     /// start.
     /// </summary>
     void OnEnable(){
+        // The boss sets Damage after Instantiate, which may come after Awake.
+        AttackEffect.GetComponent<PushAttack>().Damage=Damage;
+        subAttackEffect.GetComponent<PushSubAttack>().Damage=Damage;
         GetComponent<SpriteRenderer>().color=ori_color;
         ReadyEffect.GetComponent<SpriteRenderer>().color=ori_color1;
         ReadyEffect.transform.localScale=Vector3.right+Vector3.forward;
         StartCoroutine(AttackReadyCor());
+    }
+    void OnDisable(){
+        // A marker switched off before its timer ends fires nothing.
+        ReadyEffect.transform.DOKill();
     }
 
     IEnumerator AttackReadyCor(){

@@ -26,8 +26,6 @@ public class QuakeReady : MonoBehaviour
         attackEffect_Ori_Pos = new Vector3[AttackEffect.Length];
         for (int i = 0; i < AttackEffect.Length; i++)
         {
-            // Damage is copied in Awake, so it must be set before the first wake.
-            AttackEffect[i].GetComponent<QuakeAttack>().damage = Damage;
             // Local positions are saved because the pieces are detached when fired and have to be
             // put back before reuse.
             attackEffect_Ori_Pos[i] = AttackEffect[i].transform.localPosition;
@@ -65,8 +63,11 @@ public class QuakeReady : MonoBehaviour
     {
         for (int i = 0; i < AttackEffect.Length; i++)
         {
-            // The position is set while the piece is still parented, so the saved local position
-            // is relative to this marker.
+            // The boss sets Damage after Instantiate, which may come after Awake.
+            AttackEffect[i].GetComponent<QuakeAttack>().damage = Damage;
+            // The piece is parented back first (an earlier firing detached it), so the saved local
+            // position is relative to this marker.
+            AttackEffect[i].transform.SetParent(transform);
             AttackEffect[i].transform.localPosition = attackEffect_Ori_Pos[i];
             AttackEffect[i].transform.SetParent(null);
             AttackEffect[i].SetActive(true);

@@ -22,11 +22,12 @@ public class RandomArrowReady : MonoBehaviour
         ori_color = GetComponent<SpriteRenderer>().color;
         ori_color1 = ReadyEffect.GetComponent<SpriteRenderer>().color;
         ReadyEffect.transform.localScale = Vector3.zero;
-        AttackEffect.GetComponent<RandomArrowAttack>().Damage = Damage;
     }
 
     void OnEnable()
     {
+        // The boss sets Damage after Instantiate, which may come after Awake.
+        AttackEffect.GetComponent<RandomArrowAttack>().Damage = Damage;
         // Detaching keeps the marker in place after it has been positioned.
         transform.SetParent(null);
         GetComponent<SpriteRenderer>().color = ori_color;

@@ -76,9 +76,7 @@ public class UltArrow : MonoBehaviour
                 // turned a further 10 degrees; with 36 entries the spacing is 6 * 360 / 36 = 60
                 // degrees.
                 AttackEffect[j * AttackEffect.Length / 6 + a].transform.rotation = Quaternion.Euler(-90f, 0f, a * 6f * 360f / AttackEffect.Length + j * 10);
-                // Dir is read from the first group's rotation, indexed by a alone, not from the
-                // projectile just rotated.
-                AttackEffect[j * AttackEffect.Length / 6 + a].GetComponent<UltArrowAttack>().Dir = AttackEffect[a].transform.rotation.eulerAngles;
+                AttackEffect[j * AttackEffect.Length / 6 + a].GetComponent<UltArrowAttack>().Dir = AttackEffect[j * AttackEffect.Length / 6 + a].transform.rotation.eulerAngles;
                 AttackEffect[j * AttackEffect.Length / 6 + a].SetActive(true);
             }
             yield return new WaitForSeconds(0.5f);

@@ -73,6 +73,25 @@ public class BossTests
         Check(3, 27, "SlashDownReady", "SlashDownParticleReady", "SmashReady", "WhirlWindReady");
 
     [Fact]
+    public void AQuakeMarkerFiresItsShockwavesAroundItselfEachTime()
+    {
+        Fight();
+        GM.BossSpawn(1);
+        Play.Do("wait 0.1");
+        var marker = Play.Field<GameObject[]>(Object.FindObjectOfType<BossMage>(), "QuakeReady")[0];
+        marker.transform.SetParent(null);
+        var last = Play.Field<GameObject[]>(marker.GetComponent<QuakeReady>(), "AttackEffect")[^1].transform;
+        var reach = new float[2];
+        for (int n = 0; n < 2; n++)
+        {
+            marker.SetActive(true);
+            Play.Do("wait 3.5");
+            reach[n] = Vector3.Distance(marker.transform.position, last.position);
+        }
+        Assert.Equal(reach[0], reach[1], 2);
+    }
+
+    [Fact]
     public void BossStatsScaleWithTheStageAndSpFillsEachSecond()
     {
         Fight(stage: 4);
