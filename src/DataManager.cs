@@ -148,7 +148,9 @@ public class DataManager : MonoBehaviour
     }
     private void OnDisable()
     {
-        // Kills every running DOTween tween when this persistent object is disabled.
-        DG.Tweening.DOTween.Clear();
+        // Kills every running DOTween tween when this persistent object is disabled; a duplicate
+        // destroyed in Awake leaves them alone.
+        if (instance == this)
+            DG.Tweening.DOTween.Clear();
     }
 }

@@ -13,6 +13,8 @@ public class ElectricBuff : MonoBehaviour
     private void OnEnable()
     {
         count = 5;
+        // The last target of an earlier chain is no longer excluded.
+        target = null;
         target = GetOtherTarget();
     }
     void FixedUpdate()

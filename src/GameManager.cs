@@ -428,7 +428,8 @@ public class GameManager : MonoBehaviour
         // The boss bonus uses StageIndex before the increment further down. StageIndex 3 adds 300
         // to this run's money.
         money_int += DataManager.instance.StageIndex * Num_Bullet ;
-        DataManager.instance.Money += money_int;
+        // The kills were paid one by one in EnemyOneDead, so only the bonus is added here.
+        DataManager.instance.Money += DataManager.instance.StageIndex * Num_Bullet;
         DataManager.instance.SaveMoney();
         StartCoroutine(BossWinCor());
     }

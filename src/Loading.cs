@@ -40,7 +40,7 @@ public class Loading : MonoBehaviour
     UI.SetActive(false);
     _ani.SetInteger("animation", 0);
     WarfEffectOn();
-    while (_color.a < 1f)
+    while (_color1.a > 0f)
     {
       _color1.a -= 3f * Time.deltaTime;
       blackPanel.color = _color1;

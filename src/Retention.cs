@@ -11,7 +11,10 @@ public class Retention : MonoBehaviour
         get
         {
             if (day < 0)
+            {
+                StampDayZero();
                 UpdateDay();
+            }
             return day;
         }
     }

@@ -120,6 +120,12 @@ public class AdsCameraTests
         PlayerPrefs.SetString("retentionStamp", retention.GetToday(0).AddDays(-3).ToBinary().ToString());
         Play.Start("Lobby", dir);
         Assert.Equal(3, UnityEngine.Object.FindObjectOfType<Retention>().Day);
+        // Read before its Awake on a first launch, it stamps the day first.
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir + "-new");
+        EngineLoop.Reset();
+        var early = new GameObject("early");
+        early.SetActive(false);
+        Assert.Equal(0, early.AddComponent<Retention>().Day);
     }
 
     static readonly Vector3 Offset = new Vector3(0f, 29f, -30f);

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -30,6 +31,18 @@ public class LobbyTests
         Assert.Contains("MoneyTxt = 0", shown);
         Assert.Contains("upgradeLevelTxt1 = 等级 . 2", shown);
         Assert.Equal(1, DataManager.instance.HPLevel);
+    }
+
+    [Fact]
+    public void ASecondDataManagerGoesWithoutStoppingRunningTweens()
+    {
+        Play.Start("Lobby");
+        var moved = new GameObject("moved").transform;
+        moved.DOMoveX(5f, 0.5f);
+        SplashScene.DataManagerObj();
+        Play.Do("wait 1");
+        Assert.Single(Object.FindObjectsOfType<DataManager>());
+        Assert.Equal(5f, moved.position.x);
     }
 
     [Fact]

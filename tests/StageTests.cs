@@ -135,7 +135,8 @@ public class StageTests
         Assert.Equal((0.1f, 4), (Time.timeScale, ES3.Load<int>("StageIndex")));
         int run = 13 * 18 + 300; // 18 kills at StageIndex + 10, then the boss's StageIndex × 100
         int money = Money, all;
-        Assert.Equal(10 + 13 * 18 + run, money);
+        // Each kill was paid as it fell; the boss adds only its bonus.
+        Assert.Equal(10 + run, money);
         var box = Play.Field<int[]>(GM, "boxMoney");
         Play.Do("wait 2.5");
         Assert.Equal(new[] { 180, 36, 21, 18, 15, 12, 9, 6, 3 }.Select(s => s * run / 100).OrderBy(x => x), box.OrderBy(x => x));
