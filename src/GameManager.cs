@@ -254,7 +254,7 @@ public class GameManager : MonoBehaviour
     [HideInInspector]
     public int buffShieldInt;
     public GameObject[] dragonEffect;
-    int draonEffectIndex;
+    int dragonEffectIndex;
     public GameObject KeyEffect;
     public GameObject moneyEffect;
     public GameObject buffDamage;
@@ -427,9 +427,9 @@ public class GameManager : MonoBehaviour
     {
         // The boss bonus uses StageIndex before the increment further down. StageIndex 3 adds 300
         // to this run's money.
-        money_int += DataManager.instance.StageIndex * Num_Bullet ;
+        money_int += DataManager.instance.StageIndex * 100;
         // The kills were paid one by one in EnemyOneDead, so only the bonus is added here.
-        DataManager.instance.Money += DataManager.instance.StageIndex * Num_Bullet;
+        DataManager.instance.Money += DataManager.instance.StageIndex * 100;
         DataManager.instance.SaveMoney();
         StartCoroutine(BossWinCor());
     }
@@ -502,15 +502,15 @@ public class GameManager : MonoBehaviour
         // three times money_int. For example, money_int 500 gives 900, 180, 105, 90, 75, 60, 45,
         // 30 and 15, which sum to 1500. Each share is truncated by integer division on its own, so
         // the total can fall a little short.
-        rand[0] = 180*money_int/ Num_Bullet;
-        rand[1] = 36 * money_int / Num_Bullet;
-        rand[2] = 21 * money_int / Num_Bullet;
-        rand[3] = 18 * money_int / Num_Bullet;
-        rand[4] = 15 * money_int / Num_Bullet;
-        rand[5] = 12 * money_int / Num_Bullet;
-        rand[6] = 9 * money_int / Num_Bullet;
-        rand[7] = 6 * money_int / Num_Bullet;
-        rand[8] = 3 * money_int / Num_Bullet;
+        rand[0] = 180*money_int/ 100;
+        rand[1] = 36 * money_int / 100;
+        rand[2] = 21 * money_int / 100;
+        rand[3] = 18 * money_int / 100;
+        rand[4] = 15 * money_int / 100;
+        rand[5] = 12 * money_int / 100;
+        rand[6] = 9 * money_int / 100;
+        rand[7] = 6 * money_int / 100;
+        rand[8] = 3 * money_int / 100;
         // This is a Fisher-Yates shuffle. Range(i, 9) excludes 9, so every swap partner comes from
         // the positions not yet fixed, and every order of the nine amounts is equally likely.
         for (int i = 0; i < rand.Length; i++)
@@ -920,13 +920,12 @@ public class GameManager : MonoBehaviour
         });
         StageClearObj.transform.DOScale(0f, 0.2f).OnComplete(delegate () {
             StageClearObj.SetActive(false);
-            if (IsBoss == true)
+            if (IsBoss)
             {
                 // 로비 씬으로
-                AsyncOperation oper = new AsyncOperation();
                 // The scene loads in the background but only activates once the black fade has
                 // finished.
-                oper = SceneManager.LoadSceneAsync("Lobby");
+                AsyncOperation oper = SceneManager.LoadSceneAsync("Lobby");
                 oper.allowSceneActivation = false;
                 blackPanel.DOFade(1f, 1f).OnComplete(delegate ()
                 {
@@ -966,11 +965,10 @@ public class GameManager : MonoBehaviour
         });
         StageClearObj.transform.DOScale(0f, 0.2f).OnComplete(delegate () {
             StageClearObj.SetActive(false);
-            if (IsBoss == true)
+            if (IsBoss)
             {
                 // 로비 씬으로
-                AsyncOperation oper = new AsyncOperation();
-                oper = SceneManager.LoadSceneAsync("Lobby");
+                AsyncOperation oper = SceneManager.LoadSceneAsync("Lobby");
                 oper.allowSceneActivation = false;
                 blackPanel.DOFade(1f, 1f).OnComplete(delegate ()
                 {
@@ -1166,7 +1164,7 @@ public class GameManager : MonoBehaviour
         // Below 45 fps, ambient occlusion is turned off for the rest of the scene.
         if (fps < 45f)
         {
-            AmplifyOptimuze();
+            AmplifyOptimize();
         }
         // The game stays frozen during the ready and go intro. Every tween here uses
         // SetUpdate(true) and every wait is realtime, or none of them would advance.
@@ -1392,7 +1390,7 @@ public class GameManager : MonoBehaviour
             tempGo.GetComponent<AI>().CurHP = tempGo.GetComponent<AI>().MaxHP;
             // The delay shrinks by the factor 1 − s/(s+20). StageIndex 20 halves it, and it never
             // reaches zero.
-            tempGo.GetComponent<AI>().AttackBetweenTimer = float.Parse(DataManager.instance.MonsterCSV[tempInt]["AttackBetweenTimer"].ToString())* (1f-(float)DataManager.instance.StageIndex/ (float)(DataManager.instance.StageIndex+20));
+            tempGo.GetComponent<AI>().AttackBetweenTimer = float.Parse(DataManager.instance.MonsterCSV[tempInt]["AttackBetweenTimer"].ToString())* (1f-(float)DataManager.instance.StageIndex/ (DataManager.instance.StageIndex+20));
             // The cool time loses 0.05 per stage and is held within 1..5 seconds. For example, a
             // table value of 3 at StageIndex 10 gives 2.5.
             tempGo.GetComponent<AI>().AttackCoolTime = Mathf.Clamp(float.Parse(DataManager.instance.MonsterCSV[tempInt]["AttackCoolTime"].ToString()) - 0.05f * DataManager.instance.StageIndex, 1f, 5f);
@@ -1402,7 +1400,7 @@ public class GameManager : MonoBehaviour
             tempGo.GetComponent<AI>().Indurance = 100f * (DataManager.instance.StageIndex + 5) / (DataManager.instance.AttackLevel + 1) * tempGo.GetComponent<AI>().Indurance;
             // The speed factor starts at 0.5 at StageIndex 0, reaches 1.0 at StageIndex 8, and
             // tends toward 1.5.
-            tempGo.GetComponent<AI>().MaxSpeed *= 0.5f+ (float)DataManager.instance.StageIndex / (float)(DataManager.instance.StageIndex+8);
+            tempGo.GetComponent<AI>().MaxSpeed *= 0.5f+ (float)DataManager.instance.StageIndex / (DataManager.instance.StageIndex+8);
             EnemyList.Add(tempGo);
         }
         // The win check in EnemyOneDead counts down from this value, so it must equal the number
@@ -1418,7 +1416,7 @@ public class GameManager : MonoBehaviour
     private int SelectEnemy()
     {
         float rand = UnityEngine.Random.Range(0f,100f);
-        int returnInt;
+        int roll;
         monster tempMonster;
         // Stages 0 to 3 use fixed pools; later stages pick any prefab. The enum cast only works
         // while the enum order matches the Enemys array.
@@ -1427,12 +1425,12 @@ public class GameManager : MonoBehaviour
             // The upper bound excludes its value. At sub-stage 0 the draw is 0..19: 1 in 20 gives
             // ArcherFive, 3 in 20 ArcherThreeSmall, and the rest ArcherNormal. Later sub-stages
             // make the rarer monsters slightly more likely.
-            returnInt = UnityEngine.Random.Range(0, 20-StageSmallIndex);
-            if (returnInt == 0)
+            roll = UnityEngine.Random.Range(0, 20-StageSmallIndex);
+            if (roll == 0)
             {
                 tempMonster = monster.ArcherFive;
             }
-            else if (returnInt <=3)
+            else if (roll <=3)
             {
                 tempMonster = monster.ArcherThreeSmall;
             }
@@ -1444,12 +1442,12 @@ public class GameManager : MonoBehaviour
         }
         else if (DataManager.instance.StageIndex == 1)
         {
-            returnInt = UnityEngine.Random.Range(0, 20 - StageSmallIndex);
-            if(returnInt == 0)
+            roll = UnityEngine.Random.Range(0, 20 - StageSmallIndex);
+            if(roll == 0)
             {
                 tempMonster = monster.MageRemain;
             }
-            else if(returnInt <=3)
+            else if(roll <=3)
             {
                 tempMonster = monster.MageFast;
             }
@@ -1465,10 +1463,10 @@ public class GameManager : MonoBehaviour
             // Straight. The other half are ArcherNormal.
             if (rand > 50f)
             {
-                returnInt = UnityEngine.Random.Range(0, 5);
-                if (returnInt == 0)
+                roll = UnityEngine.Random.Range(0, 5);
+                if (roll == 0)
                 { tempMonster = monster.KnightStraightCross; }
-                else if (returnInt == 1 || returnInt == 2)
+                else if (roll == 1 || roll == 2)
                 { tempMonster = monster.KnightFan; }
                 else
                 { tempMonster = monster.KnightStraight; }
@@ -1481,16 +1479,16 @@ public class GameManager : MonoBehaviour
         {
             if (rand > 50f)
             {
-                returnInt = UnityEngine.Random.Range(0, 6);
-                if (returnInt == 0)
+                roll = UnityEngine.Random.Range(0, 6);
+                if (roll == 0)
                 {
                     tempMonster = monster.SpearWhirlChase;
                 }
-                else if (returnInt == 1)
+                else if (roll == 1)
                 {
                     tempMonster = monster.SpearSmallChase;
                 }
-                else if (returnInt == 2 || returnInt == 3)
+                else if (roll == 2 || roll == 3)
                 {
                     tempMonster = monster.SpearSmall;
                 }
@@ -1507,8 +1505,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            tempMonster = (monster)UnityEngine.Random.Range(0, Enemys.Length);
-            return (int)tempMonster;
+            return UnityEngine.Random.Range(0, Enemys.Length);
         }
     }
     #endregion
@@ -1623,7 +1620,7 @@ public class GameManager : MonoBehaviour
         {
             // This is an exponential moving average of the frame time with weight 0.1. It uses
             // unscaled time, so it keeps measuring while timeScale is 0. TimeBackCor reads fps to
-            // decide on AmplifyOptimuze.
+            // decide on AmplifyOptimize.
             deltaTime += (Time.unscaledDeltaTime - deltaTime) * 0.1f;
             fps = 1.0f / deltaTime;
             yield return null;
@@ -1652,11 +1649,10 @@ public class GameManager : MonoBehaviour
         ComboText.transform.DOPunchScale(Vector3.one * 0.2f, 0.2f, 10, 1f);
         ComboText.DORewind();
         ComboText.DOKill();
-        // When the fade ends without another hit, the counter resets. ComboTimer matches this 3
-        // seconds.
-        ComboText.DOFade(0f, 3f).OnComplete(UIComboInit);
-        comboBack.DOFade(0f, 3f);
-        comboImage.DOFade(0f, 3f);
+        // When the fade ends without another hit, the counter resets.
+        ComboText.DOFade(0f, ComboTimer).OnComplete(UIComboInit);
+        comboBack.DOFade(0f, ComboTimer);
+        comboImage.DOFade(0f, ComboTimer);
         ComboEffect.SetActive(true);
     }
     public void UIComboInit() 
@@ -1711,8 +1707,7 @@ public class GameManager : MonoBehaviour
             buffButton[i].GetComponent<Button>().interactable = false;
         }
 
-        AsyncOperation oper = new AsyncOperation();
-        oper = SceneManager.LoadSceneAsync("Lobby");
+        AsyncOperation oper = SceneManager.LoadSceneAsync("Lobby");
         // The scene activates only after the fade to black completes.
         oper.allowSceneActivation = false;
         DataManager.instance.SaveMoney();
@@ -1951,8 +1946,8 @@ public class GameManager : MonoBehaviour
                 PlayerMove.instance.ChangeHPBarImage();
                 break;
             case 5:
-                dragonEffect[draonEffectIndex].SetActive(true);
-                draonEffectIndex++;
+                dragonEffect[dragonEffectIndex].SetActive(true);
+                dragonEffectIndex++;
                 break;
             case 6:
                 electricEffect.SetActive(true);
@@ -2011,7 +2006,7 @@ public class GameManager : MonoBehaviour
 
     #endregion
 
-    private void AmplifyOptimuze()
+    private void AmplifyOptimize()
     {
         _camera.GetComponent<AmplifyOcclusionEffect>().enabled = false;
     }
