@@ -19,7 +19,7 @@ public class CameraMove : MonoBehaviour
     float shakeTimer;
     float shakePower;
     float shakePowerMinus;
-    float timer_temp;
+    float shakePhase;
     int vibrate;
 
     bool IsCameraLock;
@@ -44,11 +44,11 @@ public class CameraMove : MonoBehaviour
                 {
                     // Sin squared keeps the shake between 0 and shakePower along +x only, and
                     // vibrate sets its speed.
-                    transform.position = (Player.transform.position + ChaseObj.transform.position) * 0.5f + vec3temp + Vector3.right * shakePower * Mathf.Sin(timer_temp) * Mathf.Sin(timer_temp);
+                    transform.position = (Player.transform.position + ChaseObj.transform.position) * 0.5f + vec3temp + Vector3.right * shakePower * Mathf.Sin(shakePhase) * Mathf.Sin(shakePhase);
                 }
                 else
-                transform.position = Player.transform.position + vec3temp + Vector3.right * shakePower * Mathf.Sin(timer_temp) * Mathf.Sin(timer_temp);
-                timer_temp += vibrate * Time.deltaTime;
+                transform.position = Player.transform.position + vec3temp + Vector3.right * shakePower * Mathf.Sin(shakePhase) * Mathf.Sin(shakePhase);
+                shakePhase += vibrate * Time.deltaTime;
             }
             else
             {
@@ -63,7 +63,7 @@ public class CameraMove : MonoBehaviour
     }
     public void CameraShake(float timer, float Power, int vib)
     {
-        timer_temp = 0;
+        shakePhase = 0;
         shakeTimer = timer;
         shakePower = Power;
         // timer must be above zero. Power fades linearly to zero, e.g. Power 2 over 0.5 s drops by

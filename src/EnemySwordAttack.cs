@@ -84,20 +84,20 @@ public class EnemySwordAttack : MonoBehaviour
     }
     bool IsInRange(Transform _Tr)
     {
-        Vector3 distance = _Tr.position - transform.position;
-        float value;
+        Vector3 toTarget = _Tr.position - transform.position;
+        float angle;
         if (IsBoss)
         {
             // Angle of the player relative to the owner's facing; adding 720 before % 360 keeps
             // the result in 0..360, e.g. atan2 gives -170, facing 200: (-170-200+720)%360 = 350.
-            value = (Mathf.Atan2(distance.x, distance.z) * Mathf.Rad2Deg - _bossMove.transform.rotation.eulerAngles.y + 720) % 360;
+            angle = (Mathf.Atan2(toTarget.x, toTarget.z) * Mathf.Rad2Deg - _bossMove.transform.rotation.eulerAngles.y + 720) % 360;
         }
         else
         {
-            value = (Mathf.Atan2(distance.x, distance.z) * Mathf.Rad2Deg - _ai.transform.rotation.eulerAngles.y + 720) % 360;
+            angle = (Mathf.Atan2(toTarget.x, toTarget.z) * Mathf.Rad2Deg - _ai.transform.rotation.eulerAngles.y + 720) % 360;
         }
         // Within 45 degrees either side of forward, 0 being straight ahead.
-        if (value < 45 || value > 315) return true;//원하는 각도 내에 있다.
+        if (angle < 45 || angle > 315) return true;//원하는 각도 내에 있다.
         else return false;//없음
     }
 }

@@ -57,6 +57,6 @@ public class HPScript : MonoBehaviour
   {
     transform.position = camera.WorldToScreenPoint(thisObject.transform.position
        + y_pos * Vector3.up);
-    HPFill.fillAmount = ((float)status.CurHP) / ((float)status.MaxHP);
+    HPFill.fillAmount = status.CurHP / status.MaxHP;
   }
 }

@@ -6,10 +6,10 @@ public class InGameScaler : MonoBehaviour
 
     void Awake()
     {
-        var resolution = (float)Screen.width / Screen.height;
+        var aspect = (float)Screen.width / Screen.height;
         // Below a width/height ratio of 0.5, content shrinks. For example, 1125x2436 gives about
         // 0.46.
-        if(resolution < 0.5f)
+        if(aspect < 0.5f)
         {
             gameObject.transform.localScale = new Vector3(iPhoneXScale, iPhoneXScale, 1);
 

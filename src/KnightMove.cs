@@ -128,9 +128,9 @@ public class KnightMove : AI
             }
             IsRotationStop = false;
 
-            Vector3 TargetPos = Player.transform.position - transform.position;
-            TargetPos.y = 0;
-            TargetPos.Normalize();
+            Vector3 targetDir = Player.transform.position - transform.position;
+            targetDir.y = 0;
+            targetDir.Normalize();
             // Once a charge has begun, IsAttackReady keeps it going even if the player leaves
             // range.
             if (Range > Vector3.Distance(transform.position, Player.transform.position) || IsAttackReady)
@@ -219,7 +219,7 @@ public class KnightMove : AI
                     if (!IsAttackReady)
                     {
                         _ani.SetInteger("animation", 1);
-                        Speed = TargetPos * MaxSpeed;
+                        Speed = targetDir * MaxSpeed;
                     }
                 }
             }

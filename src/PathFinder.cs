@@ -5,9 +5,7 @@ using UnityEngine;
 public class PathFinder : MonoBehaviour
 {
   public Vector3 Goal;
-  private Vector3 Goal_temp;
   Vector3 Dir;
-  Vector3 Dir_before;
   [Range(0.5f, 1f)]
   public float period;
   private Rigidbody _rb;
@@ -38,7 +36,6 @@ public class PathFinder : MonoBehaviour
       Dir = Goal - this.transform.position;
       Dir.y = 0f;
       Dir.Normalize();
-      Goal_temp = Dir + this.transform.position;
       Debug.DrawRay(this.transform.position, Dir * 10f, Color.blue);
       // If something lies within one unit ahead, up to 12 random flat directions are tried. If all
       // are blocked, the last one is used anyway.
@@ -51,7 +48,6 @@ public class PathFinder : MonoBehaviour
           Debug.DrawRay(this.transform.position, Dir * 10f, Color.blue);
           if (!Physics.Raycast(transform.position, Dir, out hit, 1f))
           {
-            Dir_before = Dir;
             break;
           }
         }

@@ -39,7 +39,7 @@ public class dragonMissile : MonoBehaviour
     }
     private void FixedUpdate()
     {
-        if (Target.activeSelf == true)
+        if (Target.activeSelf)
         {
             Dir = (Target.transform.position - transform.position).normalized;
             // Dir is unit length, so the missile moves exactly one world unit per physics step,
