@@ -129,11 +129,10 @@ public class BossArcher : BossMove
         UltArrowReady.GetComponent<UltArrow>().AttackReadyTimer = SkillReadyTime[3];
         UltArrowReady.GetComponent<UltArrow>().Damage = Damage;
 
-        UltArrowReady.GetComponent<UltArrow>().AttackEffect = new GameObject[144];
         // These 144 arrows are handed to UltArrow, which fires them.
         UltArrowAttack = new GameObject[144];
         
-        for(int i=0;i<144;i++)
+        for(int i=0;i<UltArrowAttack.Length;i++)
         {
             UltArrowAttack[i] = Instantiate(UltArrowPrefab, UltArrowParent.transform);
             UltArrowAttack[i].transform.localPosition = Vector3.up;
@@ -213,8 +212,7 @@ public class BossArcher : BossMove
 
         // Atan2(x, z) gives the yaw from +Z toward +X, which is what Euler Y expects. Dir is
         // reused as Euler angles.
-        float a= Mathf.Atan2(Dir.x, Dir.z) * Mathf.Rad2Deg;
-        Dir.y = a;
+        Dir.y = Mathf.Atan2(Dir.x, Dir.z) * Mathf.Rad2Deg;
         Dir.x = 0f;
         Dir.z = 0f;
 

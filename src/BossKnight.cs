@@ -70,7 +70,7 @@ public class BossKnight : BossMove
         {
             // Warning times shrink as stages rise but never reach zero: stage 1 gives 1 - 1/21,
             // about 0.95; stage 20 gives 1 - 20/40 = 0.5.
-            SkillReadyTime[a] *= (1f - (float)stage_int / (float)(stage_int + 20));
+            SkillReadyTime[a] *= (1f - (float)stage_int / (stage_int + 20));
         }
         SlashAroundReday.GetComponent<SlashAroundReady>().AttackReadyTimer = SkillReadyTime[0];
         SlashAroundReday.GetComponent<SlashAroundReady>().Damage = Damage;
@@ -259,7 +259,7 @@ public class BossKnight : BossMove
 
         // Delay between push waves drops from 2 seconds toward 0.5; at stage index 20 it is 2 -
         // 1.5 * 20/40 = 1.25.
-        float timerBetween = 2f - 1.5f * (float)DataManager.instance.StageIndex / ((float)DataManager.instance.StageIndex + 20);
+        float timerBetween = 2f - 1.5f * DataManager.instance.StageIndex / (DataManager.instance.StageIndex + 20);
 
         // First half fires in two waves of alternating markers (even, then odd), then the second
         // half the same way.

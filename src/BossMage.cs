@@ -51,7 +51,7 @@ public class BossMage : BossMove
         for(int i=0;i<SkillReadyTime.Length;i++){
             // Stage scaling uses factor 1-s/(s+20). At s=1 that is 1-1/21≈0.95, and at s=20 it is
             // 0.5. It never reaches zero. The serialized array is changed in place.
-            SkillReadyTime[i]=SkillReadyTime[i]*(1-((float)stage_int/((float)stage_int+20)));
+            SkillReadyTime[i]=SkillReadyTime[i]*(1-((float)stage_int/(stage_int+20)));
         }
         //Meteor
         MeteorSkillReady.GetComponent<MeteorReady>().AttackReadyTimer=SkillReadyTime[0];
@@ -68,7 +68,6 @@ public class BossMage : BossMove
             MeteorSmallReady[i].GetComponent<MeteorSmallReady>().AttackReadyTimer=2;
             MeteorSmallReady[i].GetComponent<MeteorSmallReady>().Damage=Damage;
         }
-        MeteorSkillBig.GetComponent<MeteorBigAttack>().SmallMeteor=new GameObject[MeteorSmallReady.Length];
         // The big meteor shares this same array, not a copy.
         MeteorSkillBig.GetComponent<MeteorBigAttack>().SmallMeteor=MeteorSmallReady;
         //Quake

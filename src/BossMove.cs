@@ -32,8 +32,8 @@ public class BossMove : MonoBehaviour
     public SkinnedMeshRenderer _material;
 
     Rigidbody _rb;
-    Image HPFillimage;//체력바 이미지
-    Image SPFillimage;//mp바 이미지
+    Image HPFillImage;//체력바 이미지
+    Image SPFillImage;//mp바 이미지
     #endregion
 
     private void Awake()
@@ -61,10 +61,10 @@ public class BossMove : MonoBehaviour
         CurSP = 0.0f;
         GameManager.instance.BossHPObj.SetActive(true);
         GameManager.instance.BossHPObj.GetComponent<HPBossScript>().bossObj = gameObject;
-        HPFillimage = GameManager.instance.BossHPFillImage;
-        SPFillimage = GameManager.instance.BossSPFillImage;
+        HPFillImage = GameManager.instance.BossHPFillImage;
+        SPFillImage = GameManager.instance.BossSPFillImage;
         // MaxSP must not be zero, or the fill becomes NaN.
-        SPFillimage.fillAmount = CurSP / MaxSP;
+        SPFillImage.fillAmount = CurSP / MaxSP;
 
         StartCoroutine(SPPlusCor());
        
@@ -80,7 +80,7 @@ public class BossMove : MonoBehaviour
         {
             yield return new WaitForSeconds(1.0f);
             CurSP++;
-            SPFillimage.fillAmount = CurSP / MaxSP;
+            SPFillImage.fillAmount = CurSP / MaxSP;
         }
     }
 
@@ -90,13 +90,13 @@ public class BossMove : MonoBehaviour
         // overwritten.
         _rb.velocity = Speed;
     }
-    public void BossGetDamage(float Damage)
+    public void BossGetDamage(float damage)
     {
         // Hits are ignored once the player is dead.
         if (PlayerMove.instance.isDead)
             return;
-        CurHP -= Damage;
-        HPFillimage.DOFillAmount(CurHP / MaxHP, 0.2f);
+        CurHP -= damage;
+        HPFillImage.DOFillAmount(CurHP / MaxHP, 0.2f);
 
         GameManager.instance.EnemyGetHit(gameObject);
 

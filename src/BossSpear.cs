@@ -76,7 +76,7 @@ public class BossSpear : BossMove
         {
             // Ready times shrink by n/(n+20): at stage 1 they are multiplied by about 0.952, at
             // stage 20 by 0.5.
-            SkillReadyTime[i] = SkillReadyTime[i] * (1.0f - ((float)stage_int / (float)(stage_int + 20)));
+            SkillReadyTime[i] = SkillReadyTime[i] * (1.0f - ((float)stage_int / (stage_int + 20)));
         }
 
         //Slash 준비 생성

@@ -6,7 +6,7 @@ public class BurstAttack : MonoBehaviour
     [SerializeField] GameObject AttackEffect;
     Vector3 Dir;
     float Timer;
-    float TImer_temp;
+    float Timer_temp;
     float Speed;
     void OnEnable()
     {
@@ -18,16 +18,16 @@ public class BurstAttack : MonoBehaviour
         Dir.Normalize();
         // Each shot gets its own launch delay of 0-2 s, which spreads the burst out over time.
         Timer=Random.Range(0.0f,2.0f);
-        TImer_temp=0;
+        Timer_temp=0;
         Speed=0;
     }
     void FixedUpdate()
     {
         transform.Translate(Speed*Dir*Time.deltaTime);
-        TImer_temp+=Time.fixedDeltaTime;
+        Timer_temp+=Time.fixedDeltaTime;
         // Until Timer elapses, speed holds at Timer. After that it adds the elapsed time on every
         // step, so the shot speeds up.
-        if(TImer_temp>=Timer)Speed+=TImer_temp;
+        if(Timer_temp>=Timer)Speed+=Timer_temp;
         else {
             Speed=Timer;
         }

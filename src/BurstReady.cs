@@ -32,7 +32,7 @@ public class BurstReady : MonoBehaviour
         // Twenty projectiles are pooled under this object. Start runs after the first OnEnable but
         // before the tween can finish.
         AttackEffect=new GameObject[4*5];
-        for(int i=0;i<4*5;i++){
+        for(int i=0;i<AttackEffect.Length;i++){
             AttackEffect[i]=Instantiate(AttackPrefab,transform);
             // Damage must already be set when Start runs, because it is copied only here.
             AttackEffect[i].GetComponent<BurstAttack>().Damage=Damage;

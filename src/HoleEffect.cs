@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class HoleEffect : MonoBehaviour
 {
-    Collider[] _col;
+    Collider[] hits;
     WaitForSeconds waittime;
     public float Damage;
 
@@ -27,12 +27,12 @@ public class HoleEffect : MonoBehaviour
         while (true)
         {
             yield return waittime;
-            _col = Physics.OverlapSphere(transform.position, Size_Col);
-            for (int a = 0; a < _col.Length; a++)
+            hits = Physics.OverlapSphere(transform.position, Size_Col);
+            for (int a = 0; a < hits.Length; a++)
             {
-                if (_col[a].tag == "Player")
+                if (hits[a].tag == "Player")
                 {
-                    _col[a].GetComponent<PlayerMove>().PlayerGetDamage(Damage, gameObject);
+                    hits[a].GetComponent<PlayerMove>().PlayerGetDamage(Damage, gameObject);
                 }
             }
         }

@@ -33,7 +33,7 @@ public class MeteorBigAttack : MonoBehaviour
         if(!IsLand)
         {
             // Landing triggers at y≤-2; the effect is then placed on y=0 directly below.
-            if(transform.position.y<=0-2)
+            if(transform.position.y<=-2)
             {
                 IsLand=true;
                 AttackEffect.transform.position=transform.position-Vector3.up*transform.position.y;

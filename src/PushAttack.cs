@@ -40,7 +40,7 @@ public class PushAttack : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
         // The player's shared IsCatch flag lets only one wave hold the player at a time.
-        if (other.CompareTag("Player") && !IsCatch && PlayerMove.instance.IsCatch == false)
+        if (other.CompareTag("Player") && !IsCatch && !PlayerMove.instance.IsCatch)
         {
             IsCatch = true;
             PlayerMove.instance.IsCatch = true;

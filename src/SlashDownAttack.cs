@@ -41,7 +41,6 @@ public class SlashDownAttack : MonoBehaviour
             ParticleAttack[i].transform.SetParent(ParticleParent.transform);
             ParticleReady[i].SetActive(false);
             ParticleAttack[i].SetActive(false);
-            ParticleReady[i].GetComponent<SlashDownParticleReady>().AttackReadyTimer = AttackReadyTimer;
             ParticleReady[i].GetComponent<SlashDownParticleReady>().Parent = ParticleReadyParent;
             // The same random value (1 to 3 seconds) goes to the marker and its strike, so the
             // marker finishes growing as the strike lands.

@@ -13,9 +13,9 @@ public class WhirldWindAttack : MonoBehaviour
     private Vector3 Dir;
     void OnEnable()
     {
-        StartCoroutine(DisactiveCor());
+        StartCoroutine(DeactiveCor());
     }
-    IEnumerator DisactiveCor()
+    IEnumerator DeactiveCor()
     {
         yield return new WaitForSeconds(3.0f);
         gameObject.SetActive(false);
