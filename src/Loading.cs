@@ -12,9 +12,9 @@ public class Loading : MonoBehaviour
   public Animator _ani;
   public GameObject UI;
   public Image blackPanel;
-  private AsyncOperation oper = new AsyncOperation();
+  private AsyncOperation oper;
   private Color _color;
-  private Color _color1;
+  private Color blackPanelColor;
 
 
   private void Start()
@@ -29,7 +29,7 @@ public class Loading : MonoBehaviour
   public void LoadStart()
   {
     _color = new Color(0f, 0f, 0f, 0f);
-    _color1 = blackPanel.color;
+    blackPanelColor = blackPanel.color;
     StartCoroutine(LoadScene());
   }
 
@@ -40,10 +40,10 @@ public class Loading : MonoBehaviour
     UI.SetActive(false);
     _ani.SetInteger("animation", 0);
     WarfEffectOn();
-    while (_color1.a > 0f)
+    while (blackPanelColor.a > 0f)
     {
-      _color1.a -= 3f * Time.deltaTime;
-      blackPanel.color = _color1;
+      blackPanelColor.a -= 3f * Time.deltaTime;
+      blackPanel.color = blackPanelColor;
       yield return null;
     }
   }

@@ -35,8 +35,8 @@ public class Retention : MonoBehaviour
         {
             // The stamp is today at hour 0, so the count rolls at local midnight. For example, an
             // install at 15:40 reads 1 the next day at 00:10.
-            var format = GetToday(0).ToBinary();
-            PlayerPrefs.SetString("retentionStamp", format.ToString());
+            var stamp = GetToday(0).ToBinary();
+            PlayerPrefs.SetString("retentionStamp", stamp.ToString());
         }
     }
 
@@ -44,8 +44,8 @@ public class Retention : MonoBehaviour
     {
         DateTime stampedDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("retentionStamp")));
         DateTime today = DateTime.Now.ToLocalTime();
-        TimeSpan day = today.Subtract(stampedDate);
-        this.day = day.Days;
+        TimeSpan elapsed = today.Subtract(stampedDate);
+        day = elapsed.Days;
     }
 
     /// <summary>

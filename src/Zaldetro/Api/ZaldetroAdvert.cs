@@ -71,13 +71,12 @@ namespace Zaldetro.Api {
             }
 				// When the interstitial is not allowed, this reports flag 1002 with code 5 through
 				// the same callback the native side uses. Callers therefore always get a result.
-				ZaldetroAdvertDelegate.Callback(1002, 5);
+				ZaldetroAdvertDelegate.Callback(ZaldetroAdvertDelegate.FlagInterstitial, 5);
         }
 
         public static bool InterstitialIsReady()
 		{
-			bool ready = false;
-			return ready = ZaldetroForAndroid.getInstance().interstitialIsReady();
+			return ZaldetroForAndroid.getInstance().interstitialIsReady();
 		}
 
         /// <summary>
