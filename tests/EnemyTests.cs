@@ -102,7 +102,7 @@ public class EnemyTests
     [Fact]
     public void KillsPayMoneyDropKeysRingTheDeathEffectsAndWinTheStage()
     {
-        var first = Begin(0, alone: false);
+        Begin(0, alone: false);
         GM.KeyChance = 100f;
         int money = DataManager.instance.Money, keys = GM.keyCount;
         var enemies = GM.EnemyList.Select(e => e.GetComponent<AI>()).ToList();

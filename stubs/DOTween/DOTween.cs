@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): tween core (Tween, Tweener, Sequence, eases, loops) and the DOTween manager,
-// advanced once per frame by EngineLoop.Step through DOTween.Update.
+// advanced once per frame by EngineLoop.Step through DOTween.ManualUpdate.
 using System;
 using System.Collections.Generic;
 
@@ -128,7 +128,7 @@ namespace DG.Tweening
 
         // Called by EngineLoop.Step once per frame. Tweens created during this call start on the next one;
         // a throwing callback/setter is logged and its tween killed, the others still run.
-        public static void Update(float deltaTime, float unscaledDeltaTime)
+        public static void ManualUpdate(float deltaTime, float unscaledDeltaTime)
         {
             foreach (var t in active.ToArray())
             {

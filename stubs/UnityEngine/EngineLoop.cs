@@ -40,8 +40,8 @@ namespace UnityEngine
 
             Each(all, Msg.Update);
             Tick(Coroutine.Phase.Update);
-            try { DG.Tweening.DOTween.Update(Time.deltaTime, Time.unscaledDeltaTime); }
-            catch (Exception e) { Messages.Report(null, "DOTween.Update", e); }
+            try { DG.Tweening.DOTween.ManualUpdate(Time.deltaTime, Time.unscaledDeltaTime); }
+            catch (Exception e) { Messages.Report(null, "DOTween.ManualUpdate", e); }
             Animator.TickEvents();
             Each(all, Msg.LateUpdate);
             Tick(Coroutine.Phase.EndOfFrame);

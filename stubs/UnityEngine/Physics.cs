@@ -90,8 +90,7 @@ namespace UnityEngine
             int k = 0;
             for (int i = 1; i < 6; i++) if (gaps[i] < gaps[k]) k = i;
             n = dirs[k];
-            float best = gaps[k];
-            return best + s.r;
+            return gaps[k] + s.r;
         }
 
         // Distance along a normalized ray to this shape, or -1 (an origin inside does not hit, as in Unity).
@@ -104,8 +103,7 @@ namespace UnityEngine
                 if (cq <= 0f) return -1f;
                 float disc = bq * bq - cq;
                 if (bq > 0f || disc < 0f) return -1f;
-                float t = -bq - (float)Math.Sqrt(disc);
-                return t;
+                return -bq - (float)Math.Sqrt(disc);
             }
             float tmin = float.MinValue, tmax = float.MaxValue;
             int axis = -1;
